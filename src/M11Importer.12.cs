@@ -60,7 +60,7 @@ namespace LANNOLOR.MHydro.Import.FromM11
         /// 1..2 of row 0. A null table array returns null, and the passed instance is left
         /// untouched.
         /// </summary>
-        private BridgeTablePfs MakeBridgeTablePfs(BridgeTablePfs bridgeTablePfs, double[][,] bridgeTable, bool useTopRow, int index = 0)
+        private BridgeTablePfs MakeBridgeTablePfs(BridgeTablePfs bridgeTablePfs, double[][,] bridgeTable, bool useTopRow = false, int index = 0)
         {
             if (bridgeTable == null)
                 return null;
@@ -112,7 +112,7 @@ namespace LANNOLOR.MHydro.Import.FromM11
         /// the source supplies LeftCol and column 0 supplies TopRow. For example, a 3x4 source with
         /// useTopRow gives a 3x2 value block, where value[i,j] = table[j+1, i+1].
         /// </summary>
-        private BridgeTablePfs MakeBridgeTablePfsTranspose(BridgeTablePfs bridgeTablePfs, double[][,] bridgeTable, bool useTopRow, int index = 0)
+        private BridgeTablePfs MakeBridgeTablePfsTranspose(BridgeTablePfs bridgeTablePfs, double[][,] bridgeTable, bool useTopRow = false, int index = 0)
         {
             if (bridgeTable == null)
                 return null;

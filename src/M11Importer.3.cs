@@ -10,15 +10,6 @@ using MikeM11 = LANNOLOR.Mike1D.M11Bridge;
 using Mike1DData = LANNOLOR.Mike1D.Mike1DDataAccess;
 using Mike1DHDPara = LANNOLOR.Mike1D.HDParameterDataAccess;
 using Mike1DSpatial = LANNOLOR.Mike1D.Generic.Spatial.Geometry;
-using BridgeImporter = LANNOLOR.MHydro.Import.FromM11.BridgeInfo;
-using CulvertImporter = LANNOLOR.MHydro.Import.FromM11.CulvertInfo;
-using DambreakImpoter = LANNOLOR.MHydro.Import.FromM11.DambreakInfo;
-using DischargeImpoter = LANNOLOR.MHydro.Import.FromM11.PredefinedDischargeInfo;
-using EnergyLossImporter = LANNOLOR.MHydro.Import.FromM11.EnergyLossInfo;
-using GateImporter = LANNOLOR.MHydro.Import.FromM11.GateInfo;
-using PumpImpoter = LANNOLOR.MHydro.Import.FromM11.PumpInfo;
-using TabulatedImpoter = LANNOLOR.MHydro.Import.FromM11.TabulatedInfo;
-using WeirInfo= LANNOLOR.MHydro.Import.FromM11.WeirRweir;
 using LANNOLOR.MHydro.Import.FromM11.Properties;
 
 

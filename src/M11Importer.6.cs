@@ -21,17 +21,13 @@ using LANNOLOR.Mike1D.StructureModule;
 using LANNOLOR.Mike1D.ProfileModule;
 using MCA = LANNOLOR.Mike1D.CrossSectionModule;
 using Boundary = LANNOLOR.Mike1D.BoundaryModule;
-using m11unit = LANNOLOR.Mike1D.Mike1DDataAccess.UnitBase;
-using m11usys = LANNOLOR.Mike1D.Mike1DDataAccess.UnitBase.UnitSystems;
-using Management = LANNOLOR.Mike1D.ControlModule.Management;
 using MHydro = LANNOLOR.MHydro.Data;
-using Rr = LANNOLOR.Mike1D.BoundaryModule.RrSynt;
 using ThinkGeo.MapSuite;
 using ThinkGeo.MapSuite.Core;
 
 namespace LANNOLOR.MHydro.Import.FromM11
 {
-   public class M11Importer
+   public partial class M11Importer
    {
       /// <summary>
       /// Imports every catchment from the rainfall-runoff data as a catchment entry, maps its model

@@ -1,0 +1,29 @@
+// Stand-in for the file bridges' shared helpers.
+using System.Collections.Generic;
+using LANNOLOR.Mike1D.ADDataAccess;
+using LANNOLOR.Mike1D.BoundaryModule;
+using LANNOLOR.Mike1D.Generic;
+using LANNOLOR.Mike1D.Mike1DDataAccess;
+
+namespace LANNOLOR.Mike1D.M11Bridge
+{
+    public static class M11Bridge
+    {
+        /// <summary>
+        /// Gives each boundary source component the id of the AD component at its number in the
+        /// AD file (counted from zero); a number out of range is an error.
+        /// </summary>
+        public static void ADComponentIndexToId(Mike1DData mike1DData, List<ADComponent> adComponents, Dictionary<BoundarySourceComponent, int> componentIndices, Diagnostics diagnostics)
+        {
+            foreach (KeyValuePair<BoundarySourceComponent, int> componentIndex in componentIndices)
+            {
+                if (adComponents == null || componentIndex.Value < 0 || componentIndex.Value >= adComponents.Count)
+                {
+                    diagnostics.Error("GE_ERR_Generic", $"Boundary component number {componentIndex.Value + 1} is not a component of the AD file");
+                    continue;
+                }
+                componentIndex.Key.ComponentId = adComponents[componentIndex.Value].Id;
+            }
+        }
+    }
+}
