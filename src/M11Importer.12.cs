@@ -13,7 +13,6 @@ using LANNOLOR.Mike1D.BoundaryModule;
 using LANNOLOR.Mike1D.CrossSectionModule;
 using LANNOLOR.Mike1D.DataAssimilationModule;
 using LANNOLOR.Mike1D.Generic;
-using LANNOLOR.Mike1D.HDParameterDataAccess.Nam;
 using LANNOLOR.Mike1D.M11Bridge;
 using LANNOLOR.Mike1D.Mike1DDataAccess;
 using LANNOLOR.Mike1D.NetworkDataAccess;
@@ -642,6 +641,8 @@ namespace LANNOLOR.MHydro.Import.FromM11
                             switch (actionTargetDescription.TargetControl.ToLower())
                             {
                                 case "set":
+                                    continue;
+                                case "start":
                                     continue;
                                 case "startlevel":
                                     controllableParameter = ControllableParameter.StartLevel;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using System.Windows.Forms;
-using LANNOLOR.Generic.MikeZero.EUM;
 using LANNOLOR.Mike1D.Generic;
 using LANNOLOR.Mike1D.M11Bridge;
 using LANNOLOR.Mike1D.StructureModule;

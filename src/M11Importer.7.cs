@@ -4,7 +4,6 @@ using System.IO;
 using System.IO.Compression;
 
 using LANNOLOR.Generic.DfsSelection.Constraints;
-using LANNOLOR.Generic.MikeZero.EUM;
 using LANNOLOR.MikeBasin.Common;
 using LANNOLOR.Mike1D.ADDataAccess;
 using LANNOLOR.Mike1D.BoundaryModule;

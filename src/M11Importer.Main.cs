@@ -8,7 +8,6 @@ using LANNOLOR.Mike1D.Generic;
 using LANNOLOR.Mike1D.Mike1DDataAccess;
 using LANNOLOR.SetupEditorEx.Data;
 using LANNOLOR.MHydro.Data;
-using LANNOLOR.Generic.MikeZero.EUM;
 using LANNOLOR.Mike1D.ResultDataAccess;
 using LANNOLOR.Mike1D.HDParameterDataAccess;
 using LANNOLOR.Mike1D.NetworkDataAccess;

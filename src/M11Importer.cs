@@ -168,7 +168,7 @@ namespace LANNOLOR.MHydro.Import.FromM11
                         // Boundary AD components are stored as indices and are mapped to component
                         // ids here. This must happen after the AD and EcoLab imports, because
                         // those produce the component list.
-                        M11Bridge.M11Bridge.ADComponentIndexToId(_mike1DData, adComponents, bndBridge.ADBoundarySourceComponents, diagnostics); //assign AD components to boundaries
+                        LANNOLOR.Mike1D.M11Bridge.M11Bridge.ADComponentIndexToId(_mike1DData, adComponents, bndBridge.ADBoundarySourceComponents, diagnostics); //assign AD components to boundaries
 
                         Import_Bnd11Data(diagnostics);
                     }
@@ -528,7 +528,7 @@ namespace LANNOLOR.MHydro.Import.FromM11
             // This is the radius of a circle with the largest additional surface area. Example: a
             // maximum area of 314.16 gives a radius of about 10, so the reservoir centre lies
             // about 10 map units beyond the channel end.
-            double maxR = Math.Sqrt(maxArea / Math.PI);
+            double maxR = System.Math.Sqrt(maxArea / System.Math.PI);
 
             //the direction of the link channel
             var vector = reach.LocationSpan.Coordinates.DirectionUnitVector(csLocation.Chainage);

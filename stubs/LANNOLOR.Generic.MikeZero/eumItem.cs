@@ -9,6 +9,7 @@ namespace LANNOLOR.Generic.MikeZero
         eumIRainfallRate,
         eumIEvaporation,
         eumITemperature,
-        eumIBedLevel
+        eumIBedLevel,
+        eumIConcentration
     }
 }

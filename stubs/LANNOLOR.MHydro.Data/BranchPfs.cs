@@ -111,8 +111,8 @@ namespace LANNOLOR.MHydro.Data
             var line = new LineShape();
             if (VertexChainages.Length == 0)
                 return line;
-            double from = Math.Max(Math.Min(fromChainage, toChainage), StartChainage);
-            double to = Math.Min(Math.Max(fromChainage, toChainage), EndChainage);
+            double from = System.Math.Max(System.Math.Min(fromChainage, toChainage), StartChainage);
+            double to = System.Math.Min(System.Math.Max(fromChainage, toChainage), EndChainage);
             line.Vertices.Add(VertexAt(from));
             for (int i = 0; i < VertexChainages.Length; i++)
             {
@@ -137,7 +137,7 @@ namespace LANNOLOR.MHydro.Data
                 double end = VertexChainages[i + 1];
                 if (chainage <= end + Tolerance || i == vertices.Count - 2)
                 {
-                    double fraction = end > start ? Math.Max(0, Math.Min(1, (chainage - start) / (end - start))) : 0;
+                    double fraction = end > start ? System.Math.Max(0, System.Math.Min(1, (chainage - start) / (end - start))) : 0;
                     return new Vertex(vertices[i].X + fraction * (vertices[i + 1].X - vertices[i].X),
                                       vertices[i].Y + fraction * (vertices[i + 1].Y - vertices[i].Y));
                 }
@@ -158,7 +158,7 @@ namespace LANNOLOR.MHydro.Data
             {
                 double dx = vertices[i].X - vertices[i - 1].X;
                 double dy = vertices[i].Y - vertices[i - 1].Y;
-                length[i] = length[i - 1] + Math.Sqrt(dx * dx + dy * dy);
+                length[i] = length[i - 1] + System.Math.Sqrt(dx * dx + dy * dy);
             }
             var fixedChainages = new SortedDictionary<int, double>();
             foreach (UserDefinedChainageVertexPfs udc in _branch.UDCList)

@@ -91,6 +91,12 @@ namespace LANNOLOR.MHydro.Data
 
         public Guid BranchID { get; set; }
 
+        /// <summary>
+        /// The name of the branch; when no branch has <see cref="BranchID"/>, the branch of this
+        /// name holding the chainage is taken.
+        /// </summary>
+        public string BranchName { get; set; }
+
         public double Chainage { get; set; }
 
         public double ToChainage { get; set; }
@@ -104,6 +110,12 @@ namespace LANNOLOR.MHydro.Data
         public override void ReCalculateShape()
         {
             BranchPfs branch = FindBranch(BranchID);
+            if (branch == null && BranchName != null && GetRootPfs() != null)
+            {
+                branch = GetRootPfs().BranchList.Find(b => string.Equals(b.Name, BranchName, StringComparison.OrdinalIgnoreCase) && b.ChainageMgr.IsValidChainage(Chainage));
+                if (branch != null)
+                    BranchID = branch.ObjectID;
+            }
             if (branch != null)
                 Shape = branch.ChainageMgr.GetLineBetween(Chainage, ToChainage);
         }

@@ -98,6 +98,14 @@ namespace LANNOLOR.MHydro.Data
 
         public SimulationModulesPfs SimulationModules { get; }
 
+        /// <summary>
+        /// The modules of the river simulation (those of <see cref="SimulationModules"/>).
+        /// </summary>
+        public RiverPfs Simulation11
+        {
+            get { return SimulationModules.RiverPfs; }
+        }
+
         public SimulationPeriodPfs SimulationPeriod { get; }
 
         public SimulationTimeStepPfs SimulationTimeStep { get; }

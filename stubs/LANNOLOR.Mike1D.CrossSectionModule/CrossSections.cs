@@ -69,7 +69,7 @@ namespace LANNOLOR.Mike1D.CrossSectionModule
         {
             return CrossSections.FirstOrDefault(cs =>
                 string.Equals(cs.Location.ID, location.ID, StringComparison.OrdinalIgnoreCase) &&
-                Math.Abs(cs.Location.Chainage - location.Chainage) <= ChainageTolerance &&
+                System.Math.Abs(cs.Location.Chainage - location.Chainage) <= ChainageTolerance &&
                 string.Equals(cs.TopoID ?? string.Empty, topoId ?? string.Empty, StringComparison.OrdinalIgnoreCase));
         }
     }

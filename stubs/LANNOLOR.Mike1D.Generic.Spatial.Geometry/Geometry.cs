@@ -58,7 +58,7 @@ namespace LANNOLOR.Mike1D.Generic.Spatial.Geometry
             }
             double dx = this[segment + 1].X - this[segment].X;
             double dy = this[segment + 1].Y - this[segment].Y;
-            double length = Math.Sqrt(dx * dx + dy * dy);
+            double length = System.Math.Sqrt(dx * dx + dy * dy);
             return length > 0 ? new Vector(dx / length, dy / length) : new Vector(0, 0);
         }
     }

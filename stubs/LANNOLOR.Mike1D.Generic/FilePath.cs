@@ -40,6 +40,14 @@ namespace LANNOLOR.Mike1D.Generic
             get { return string.IsNullOrEmpty(Path) ? Path : System.IO.Path.GetFullPath(System.IO.Path.Combine(_baseDirectory, Path)); }
         }
 
+        /// <summary>
+        /// The file name with its extension, without the folder.
+        /// </summary>
+        public string FileName
+        {
+            get { return System.IO.Path.GetFileName(Path); }
+        }
+
         public override string ToString()
         {
             return Path;

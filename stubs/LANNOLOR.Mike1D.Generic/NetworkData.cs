@@ -72,7 +72,7 @@ namespace LANNOLOR.Mike1D.Generic
         /// </summary>
         public bool GetValue(double chainage, out T value)
         {
-            ReachLocationValue<T> found = Values.FirstOrDefault(v => Math.Abs(v.StartChainage - chainage) <= ChainageTolerance)
+            ReachLocationValue<T> found = Values.FirstOrDefault(v => System.Math.Abs(v.StartChainage - chainage) <= ChainageTolerance)
                 ?? Values.FirstOrDefault(v => v.IsSpan && v.StartChainage <= chainage && chainage <= v.EndChainage);
             value = found != null ? found.Value : default(T);
             return found != null;
@@ -84,7 +84,25 @@ namespace LANNOLOR.Mike1D.Generic
     /// </summary>
     public class NetworkData<T>
     {
-        public T GlobalValue { get; set; }
+        private T _globalValue;
+
+        /// <summary>
+        /// The global value; setting it marks it as given (<see cref="HasGlobalValue"/>).
+        /// </summary>
+        public T GlobalValue
+        {
+            get { return _globalValue; }
+            set
+            {
+                _globalValue = value;
+                HasGlobalValue = true;
+            }
+        }
+
+        /// <summary>
+        /// Whether a global value was given.
+        /// </summary>
+        public bool HasGlobalValue { get; private set; }
 
         public List<NetworkReachDataSet<T>> ReachData { get; set; } = new List<NetworkReachDataSet<T>>();
 

@@ -1,6 +1,7 @@
 // Stand-in for the host program's setup-editor base classes: setup objects, their lists and
 // time-series file selections.
 using System.Collections.Generic;
+using System.Linq;
 using LANNOLOR.Generic.DfsSelection.Constraints;
 using LANNOLOR.MHydro.Data;
 
@@ -65,5 +66,14 @@ namespace LANNOLOR.SetupEditorEx.Data
         public int[] SelectedItems { get; set; } = new int[0];
 
         public DfsSelectionConstraints Constraints { get; } = new DfsSelectionConstraints();
+
+        /// <summary>
+        /// The names of the selected items, comma-separated. The stand-in reads no item names
+        /// from the file, so each item is named by its number ("Item 1").
+        /// </summary>
+        public string ItemsNameStr
+        {
+            get { return string.Join(", ", SelectedItems.Select(item => "Item " + item)); }
+        }
     }
 }
