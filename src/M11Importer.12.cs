@@ -540,8 +540,8 @@ namespace LANNOLOR.MHydro.Import.FromM11
 
         /// <summary>
         /// Picks the parameter that a rule controls, from the targets of its actions, and returns a
-        /// suffix for the rule ID in addName. Set, Open, Close and UseQPoint targets leave the
-        /// default in place. If several states name min and max targets, the last one wins.
+        /// suffix for the rule ID in addName. Set, Open, Close, Start and UseQPoint targets leave
+        /// the default in place. If several states name min and max targets, the last one wins.
         /// Dambreak returns at once, with an empty suffix and no checks.
         /// </summary>
         private ControllableParameter GetControllableParameter(ControlStateMachine control, ControlType controlType, out string addName)
