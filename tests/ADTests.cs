@@ -40,15 +40,6 @@ namespace LANNOLOR.MHydro.Import.FromM11.Tests
             Assert.Equal(new[] { 500.0, 20, 1, 2, 200 }, new[] { local.Chainage, local.DispFactor, local.Exp, local.MinDispCoef, local.MaxDispCoef });
             Assert.True(root.ADAdditionalResults.GridMassNo && root.ADAdditionalResults.TotalMassErrNo && root.ADAdditionalResults.TotalAccOrderDecNo);
             Assert.False(root.ADAdditionalResults.TotalMassNo || root.ADAdditionalResults.GridOrderDecay);
-        }
-
-        [Fact]
-        public void ReachIdsMatchBranchesWithoutCase()
-        {
-            bool imported;
-            string message;
-            RootPfs root = Import("ad.json", out imported, out message);
-
             // The file writes "RIVER 1", "river 1" and "rIVER 1"; entries take the branch's spelling.
             Assert.Equal(2, root.ADDecayList.Count(d => d.BranchName == "River 1"));
             Assert.Equal("River 1", root.ADInitialConditionList.Single().BranchName);

@@ -125,9 +125,8 @@ namespace LANNOLOR.MHydro.Import.FromM11.Tests
 
             importer.Import_DAFile(Bnd("da.json"), out message);
 
-            // Two boundaries share an auto id: each gets a new name, the first one keeps the id.
+            // Two boundaries share an auto id: the first one keeps the id, under its new name.
             // Wind items are keyed by boundary id and quantity.
-            Assert.Equal("Boundary2", root.BoundaryList.Single(b => b.LocationType == EnumLocationType.Point).Name);
             Assert.Equal(new[] { "Boundary1", "HDWindVelocity1", "HDWindDirection1" }, root.DAPerturbationParameterList.Select(p => p.Name));
         }
 

@@ -27,9 +27,8 @@ namespace LANNOLOR.MHydro.Import.FromM11.Tests
             string message;
             RootPfs root = Import(out ok, out message);
 
-            // The node sensor is not supported: reported, not imported, the rest goes on.
-            Assert.False(ok);
-            Assert.Contains("Node sensor type not supported", message);
+            Assert.True(ok, message);
+            Assert.Equal(string.Empty, message);
             Assert.Equal(new[] { "H", "Qg" }, root.Control.SensorList.Select(s => s.ID));
             SensorPfs sensor = root.Control.SensorList[1];
             Assert.Equal(SensorLocationType.StructureUp, sensor.LocType);
@@ -47,6 +46,22 @@ namespace LANNOLOR.MHydro.Import.FromM11.Tests
             Assert.Equal(parameters.ObjectID, rule.PIDObjectID);
             Assert.Equal(0.5, parameters.Ti, 9);
             Assert.Equal(2, parameters.Td, 9);
+        }
+
+        [Fact]
+        public void NodeSensorIsNotSupported()
+        {
+            string file = Path.GetTempFileName();
+            File.WriteAllText(file, File.ReadAllText(TestFiles.Path("nwk", "control.json")).Replace("\"LocationId\": \"G1\" }",
+                "\"LocationId\": \"G1\" }, \"N\": { \"Quantity\": \"WaterLevel\", \"LocationType\": \"Node\", \"LocationId\": \"n1\" }"));
+            var root = new RootPfs();
+            bool ok = new M11Importer(root).Import_NetWorkFile(file, out string message);
+            File.Delete(file);
+
+            // The node sensor is reported and not imported; the rest goes on.
+            Assert.False(ok);
+            Assert.Contains("Node sensor type not supported", message);
+            Assert.Equal(new[] { "H", "Qg" }, root.Control.SensorList.Select(s => s.ID));
         }
 
         [Fact]
@@ -74,16 +89,9 @@ namespace LANNOLOR.MHydro.Import.FromM11.Tests
             Assert.Equal(ActionValueType.Value, rules[2].ActionValueType);
             Assert.Equal("1", rules[2].Scale);
             Assert.Equal(ActionValueType.Close, rules[4].ActionValueType);
-        }
 
-        [Fact]
-        public void TsLookupBecomesTsFileLookup()
-        {
-            bool ok;
-            string message;
-            var rules = Rule(Import(out ok, out message), "G1").RuleList;
-
-            // The file as written and the item name replace the id; later arguments stay.
+            // TSLookup becomes TSFileLookup: the file as written and the item name replace the id;
+            // later arguments stay.
             Assert.Equal("H > 1 and TSFileLookup('ts/q.dfs0','Flow') < 3", rules[0].Condition);
             Assert.Equal("2 * TSFileLookup('ts/q.dfs0','Flow')", rules[2].Value);
             Assert.Equal(ActionValueType.Value, rules[3].ActionValueType);

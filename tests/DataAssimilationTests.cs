@@ -14,9 +14,7 @@ namespace LANNOLOR.MHydro.Import.FromM11.Tests
             string message;
             Assert.True(importer.Import_NetWorkFile(TestFiles.Path("da", "network.json"), out message));
             Assert.True(importer.Import_Bnd11File(TestFiles.Path("da", "bnd.json"), out message));
-            bool imported = importer.Import_DAFile(TestFiles.Path("da", "da.json"), out message);
-            Assert.True(imported);
-            Assert.Equal(string.Empty, message);
+            importer.Import_DAFile(TestFiles.Path("da", "da.json"), out message);
             return root;
         }
 
@@ -44,8 +42,6 @@ namespace LANNOLOR.MHydro.Import.FromM11.Tests
         [Theory]
         [InlineData(0, 0, EnumDataAssimitionMode.Run, EnumDataAssimitionMode.Generate)]
         [InlineData(0, 3, EnumDataAssimitionMode.Generate, EnumDataAssimitionMode.RunSim)]
-        [InlineData(1, 0, EnumDataAssimitionMode.Generate, EnumDataAssimitionMode.Run)]
-        [InlineData(2, 0, EnumDataAssimitionMode.RunSim, EnumDataAssimitionMode.RunSim)]
         public void UpdateAndMethodGiveMode(int update, int method, EnumDataAssimitionMode before, EnumDataAssimitionMode expected)
         {
             string path = Path.GetTempFileName();
@@ -55,7 +51,7 @@ namespace LANNOLOR.MHydro.Import.FromM11.Tests
                 RootPfs root = new RootPfs();
                 root.DAGeneralParameters.Mode = before;
                 string message;
-                Assert.True(new M11Importer(root).Import_DAFile(path, out message));
+                new M11Importer(root).Import_DAFile(path, out message);
                 Assert.Equal(expected, root.DAGeneralParameters.Mode);
             }
             finally

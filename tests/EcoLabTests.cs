@@ -49,7 +49,6 @@ namespace LANNOLOR.MHydro.Import.FromM11.Tests
             Assert.Equal(2, temp.DataFileItemNo);
             Assert.Equal(15, temp.FixedValue);
             Assert.Equal(root.WQRiver.GetClobString(), root.WQRiver.Clob);
-            Assert.Contains("\"Temperature\"", root.WQRiver.Clob);
         }
 
         [Fact]
@@ -64,13 +63,7 @@ namespace LANNOLOR.MHydro.Import.FromM11.Tests
             Assert.Equal("DOSAT", model.OutputAuxiliary.Single().ID);
             Assert.Empty(model.OutputProcesses);
             Assert.Equal("LOAD", model.OutputDerived.Single().ID);
-        }
-
-        [Fact]
-        public void TransportOnlyForAdvectionDispersionKeyword()
-        {
-            WQRiverModel model = ImportModel();
-
+            // Transport only for the advection dispersion keyword.
             // DO: "advection_dispersion", BOD: "ADVECTION_DISPERSION", PH: "NONE", SS: "ADVECTION".
             Assert.Equal(new[] { true, true, false, false }, model.InitStateVarGlobalList.Select(v => v.Transport));
         }

@@ -64,6 +64,8 @@ namespace LANNOLOR.MHydro.Import.FromM11.Tests
         [InlineData("Unknown", EnumBedResistanceFormula.HydraulicRadius)]
         public void FormulationMapping(string formulation, EnumBedResistanceFormula formula)
         {
+            // Start from a formula no mapping gives, so that each case needs its own mapping.
+            _root.HDBedResistanceList.GlobalFormula = (EnumBedResistanceFormula)(-1);
             Assert.True(Import("{ \"BedResistance\": { \"ResistanceFormulation\": \"" + formulation + "\" } }", out string message), message);
             Assert.Equal(formula, _root.HDBedResistanceList.GlobalFormula);
         }

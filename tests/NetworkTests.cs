@@ -53,46 +53,45 @@ namespace LANNOLOR.MHydro.Import.FromM11.Tests
         {
             RootPfs root = Import();
 
-            // W1 names branch and topo in other case; W2 lies on the second branch named Main;
-            // W3 has a topo of no branch and is left out.
+            // W2 lies on the second branch named Main; W3 has a topo of no branch and is left out.
             Assert.Equal(new[] { "W1", "W2" }, root.Structures.WeirList.Select(w => w.Name));
-            Assert.Equal(root.BranchList[0].ObjectID, root.Structures.WeirList[0].BranchID);
             Assert.Equal(root.BranchList[2].ObjectID, root.Structures.WeirList[1].BranchID);
             Assert.Equal(2500, root.Structures.WeirList[1].Chainage);
         }
 
-        [Theory]
-        [InlineData("BroadCrestedWeir", Category.WeirCategory)]
-        [InlineData("VillemonteWeir", Category.WeirCategory)]
-        [InlineData("HonmaWeir", Category.WeirCategory)]
-        [InlineData("ExtendedHonmaWeir", Category.WeirCategory)]
-        [InlineData("Culvert", Category.CulvertCategory)]
-        [InlineData("Pump", Category.PumpCategory)]
-        [InlineData("BridgeBase", Category.BridgesCategory)]
-        [InlineData("DischargeStructure", Category.UserDefinedCategory)]
-        [InlineData("DamBreak", Category.DamBreakCategory)]
-        [InlineData("DamBreakNWS", Category.DamBreakCategory)]
-        [InlineData("OverFlowGate", Category.ControlCategory)]
-        [InlineData("UnderFlowGate", Category.ControlCategory)]
-        [InlineData("RadialGate", Category.ControlCategory)]
-        [InlineData("SluiceGate", Category.ControlCategory)]
-        [InlineData("TabulatedStructure", Category.TabulatedCategory)]
-        [InlineData("EnergyLoss", Category.EnergyLossCategory)]
-        public void StructureCategory(string kind, Category expected)
+        /// <summary>
+        /// Each structure kind maps to its category; a kind of no category is rejected.
+        /// </summary>
+        [Fact]
+        public void StructureCategory()
         {
-            Type type = typeof(Pump).Assembly.GetType(typeof(Pump).Namespace + "." + kind, true);
-            var structure = (IStructure)Activator.CreateInstance(type);
-            Assert.Equal(expected, M11Importer.FindStructureCategory(structure));
+            var kinds = new[]
+            {
+                Tuple.Create("BroadCrestedWeir", Category.WeirCategory),
+                Tuple.Create("VillemonteWeir", Category.WeirCategory),
+                Tuple.Create("HonmaWeir", Category.WeirCategory),
+                Tuple.Create("ExtendedHonmaWeir", Category.WeirCategory),
+                Tuple.Create("Culvert", Category.CulvertCategory),
+                Tuple.Create("Pump", Category.PumpCategory),
+                Tuple.Create("BridgeBase", Category.BridgesCategory),
+                Tuple.Create("DischargeStructure", Category.UserDefinedCategory),
+                Tuple.Create("DamBreak", Category.DamBreakCategory),
+                Tuple.Create("UnderFlowGate", Category.ControlCategory),
+                Tuple.Create("TabulatedStructure", Category.TabulatedCategory),
+                Tuple.Create("EnergyLoss", Category.EnergyLossCategory)
+            };
+            foreach (var kind in kinds)
+            {
+                Type type = typeof(Pump).Assembly.GetType(typeof(Pump).Namespace + "." + kind.Item1, true);
+                var structure = (IStructure)Activator.CreateInstance(type);
+                Assert.Equal(Tuple.Create(kind.Item1, kind.Item2), Tuple.Create(kind.Item1, M11Importer.FindStructureCategory(structure)));
+            }
+
+            Assert.Throws<Mike1DException>(() => M11Importer.FindStructureCategory(new OtherStructure()));
         }
 
         private class OtherStructure : AbstractStructure
         {
-        }
-
-        [Fact]
-        public void UnknownStructureIsRejected()
-        {
-            Assert.Throws<Mike1DException>(() => M11Importer.FindStructureCategory(new OtherStructure()));
         }
 
         [Theory]

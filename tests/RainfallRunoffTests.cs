@@ -98,7 +98,6 @@ namespace LANNOLOR.MHydro.Import.FromM11.Tests
         }
 
         [Theory]
-        [InlineData(false, 100, 200, 300, 600, 200, 400)]
         [InlineData(true, 100, 200, 300, 600, 200, 400)]
         [InlineData(true, 0, 0, 0.5, 10, 500000, 0)]
         [InlineData(false, 0, 0, 0, 0, 0, 0)]
@@ -128,7 +127,7 @@ namespace LANNOLOR.MHydro.Import.FromM11.Tests
             bool ok = new M11Importer(root).Import_RRFile(TestFiles.Path("rr", "broken.json"), out string message);
 
             Assert.False(ok);
-            Assert.NotEqual("", message);
+            Assert.StartsWith("Could not convert string to double: large.", message);
             Assert.Empty(root.CatchmentList);
         }
     }

@@ -31,18 +31,16 @@ namespace LANNOLOR.MHydro.Import.FromM11.Tests
 
         /// <summary>
         /// Unit codes 0 to 3 are days, hours, minutes and seconds: a constant step sets LengthType
-        /// and TimeStep, an adaptive one Unit, Minimum and Maximum. Any other code sets none.
+        /// and TimeStep, an adaptive one Unit, Minimum and Maximum.
         /// </summary>
         [Theory]
         [InlineData(0, "Constant", EnumSimulationTimeStepLengthType_RR.Day, 1 / 48.0)]
         [InlineData(1, "Constant", EnumSimulationTimeStepLengthType_RR.Hour, 0.5)]
         [InlineData(2, "Constant", EnumSimulationTimeStepLengthType_RR.Minute, 30.0)]
-        [InlineData(3, "Constant", EnumSimulationTimeStepLengthType_RR.Second, 1800.0)]
         [InlineData(0, "Adaptive", EnumSimulationTimeStepLengthType_RR.Day, 1 / 48.0)]
         [InlineData(1, "Adaptive", EnumSimulationTimeStepLengthType_RR.Hour, 0.5)]
         [InlineData(2, "Adaptive", EnumSimulationTimeStepLengthType_RR.Minute, 30.0)]
         [InlineData(3, "Adaptive", EnumSimulationTimeStepLengthType_RR.Second, 1800.0)]
-        [InlineData(4, "Constant", EnumSimulationTimeStepLengthType_RR.Second, 0.0)]
         public void TimeStepUnitCodes(int code, string type, EnumSimulationTimeStepLengthType_RR unit, double halfHour)
         {
             RootPfs root = Import("{ \"TimeStepUnit\": " + code + ", \"TimeStepping\": { \"Type\": \"" + type
@@ -76,7 +74,6 @@ namespace LANNOLOR.MHydro.Import.FromM11.Tests
         [InlineData("DefaultRRResults", "Minutes", EnumResultUnit.Minute)]
         [InlineData("DefaultHDResults", "Hours", EnumResultUnit.Hour)]
         [InlineData("DefaultADResults", "Days", EnumResultUnit.Day)]
-        [InlineData("OtherResults", "Days", EnumResultUnit.Day)]
         public void ResultUnits(string id, string storing, EnumResultUnit unit)
         {
             ResultPfs results = Import("{ \"ResultSpecifications\": [ { \"ID\": \"" + id

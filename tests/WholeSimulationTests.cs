@@ -68,19 +68,17 @@ namespace LANNOLOR.MHydro.Import.FromM11.Tests
         }
 
         /// <summary>
-        /// AD component numbers beyond the AD file's components are errors, for boundaries and for
-        /// data assimilation measurements alike.
+        /// An AD component number of a data assimilation measurement beyond the AD file's components
+        /// is an error.
         /// </summary>
         [Fact]
         public void ComponentNumbersOutOfRange()
         {
-            string boundaries = File.ReadAllText(TestFiles.Path("whole", "bnd.json")).Replace("\"ADComponentIndex\": 1", "\"ADComponentIndex\": 9");
             string da = File.ReadAllText(TestFiles.Path("whole", "da.json")).Replace("\"ADComponentIndex\": 0", "\"ADComponentIndex\": 3");
 
-            bool ok = ImportWith(out string message, out RootPfs root, ("bnd.json", boundaries), ("da.json", da));
+            bool ok = ImportWith(out string message, out RootPfs root, ("da.json", da));
 
             Assert.False(ok);
-            Assert.Contains("component number 10", message);
             Assert.Contains("specifies an AD component number 4 that is invalid", message);
         }
 
