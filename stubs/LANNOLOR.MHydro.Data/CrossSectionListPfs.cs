@@ -33,11 +33,14 @@ namespace LANNOLOR.MHydro.Data
         public string FilePath { get; set; }
 
         /// <summary>
-        /// Replaces the list with the cross sections of <see cref="FilePath"/>, named by their reach.
+        /// Replaces the list with the cross sections of <see cref="FilePath"/>, named by their reach;
+        /// with no file the list is left empty.
         /// </summary>
         public void LoadFromFile()
         {
             Clear();
+            if (string.IsNullOrEmpty(FilePath))
+                return;
             var connection = new Connection { BridgeName = "xns11", FilePath = new Mike1D.Generic.FilePath(FilePath) };
             foreach (ICrossSection crossSection in new CrossSectionDataFactory().Open(connection, new Diagnostics()).CrossSections)
             {

@@ -6,9 +6,13 @@ using LANNOLOR.Mike1D.Generic;
 
 namespace LANNOLOR.Mike1D.HDParameterDataAccess
 {
+    /// <summary>
+    /// Whether the global resistance holds everywhere, or the numbers are given by zones.
+    /// </summary>
     public enum ResistanceZoneApproachType
     {
-        Global
+        Global,
+        Zone
     }
 
     public enum WaveApproximationType

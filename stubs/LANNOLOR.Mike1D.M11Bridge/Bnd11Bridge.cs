@@ -24,11 +24,19 @@ namespace LANNOLOR.Mike1D.M11Bridge
         public Dictionary<BoundarySourceComponent, int> ADBoundarySourceComponents { get; } = new Dictionary<BoundarySourceComponent, int>();
 
         /// <summary>
-        /// Adds the boundaries of the file to the boundary data.
+        /// Reads the file; its boundaries replace those of the boundary data (the connection and
+        /// the catchment boundaries of the rainfall-runoff file stay).
         /// </summary>
         public void Open(Diagnostics diagnostics)
         {
-            BridgeFileReader.Populate(FilePath, _boundaryData);
+            var read = new BoundaryData();
+            BridgeFileReader.Populate(FilePath, read);
+            _boundaryData.OpenSourceBoundaries = read.OpenSourceBoundaries;
+            _boundaryData.PointSourceBoundaries = read.PointSourceBoundaries;
+            _boundaryData.DistributedSourceBoundaries = read.DistributedSourceBoundaries;
+            _boundaryData.CatchmentComponentSourceBoundaries = read.CatchmentComponentSourceBoundaries;
+            _boundaryData.GlobalSourceBoundaries = read.GlobalSourceBoundaries;
+            _boundaryData.StructureSourceBoundaries = read.StructureSourceBoundaries;
 
             IEnumerable<AbstractSourceBoundary> boundaries = _boundaryData.OpenSourceBoundaries.Cast<object>()
                 .Concat(_boundaryData.PointSourceBoundaries)

@@ -72,12 +72,24 @@ namespace LANNOLOR.Mike1D.M11Bridge
         public DateTime EndTimeTSOutput { get; set; }
 
         /// <summary>
-        /// Reads the file into the HD parameters and this bridge, and takes relative elevation
-        /// files against the folder of the HD parameter file.
+        /// Reads the file into this bridge and the HD parameters, whose values the file's replace
+        /// (the connection stays), and takes relative elevation files against the folder of the
+        /// HD parameter file.
         /// </summary>
         public void Open(Diagnostics diagnostics)
         {
-            BridgeFileReader.Populate(FilePath, this, _hdParameterData);
+            var read = new HDParameterData();
+            BridgeFileReader.Populate(FilePath, this, read);
+            _hdParameterData.BedResistance = read.BedResistance;
+            _hdParameterData.InitialConditions = read.InitialConditions;
+            _hdParameterData.IncludeWind = read.IncludeWind;
+            _hdParameterData.WindFrictionTopoFactor = read.WindFrictionTopoFactor;
+            _hdParameterData.IncludeGroundWaterLeakage = read.IncludeGroundWaterLeakage;
+            _hdParameterData.GroundWaterLeakageFactor = read.GroundWaterLeakageFactor;
+            _hdParameterData.SolverSettings = read.SolverSettings;
+            _hdParameterData.WaveApproximation = read.WaveApproximation;
+            _hdParameterData.AdditionalOutput = read.AdditionalOutput;
+            _hdParameterData.FloodMap = read.FloodMap;
             string folder = Path.GetDirectoryName(FilePath.FullFilePath);
             foreach (DemData demData in _hdParameterData.FloodMap.DemData)
             {

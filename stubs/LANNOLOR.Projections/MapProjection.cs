@@ -6,7 +6,8 @@ using ProjNet.CoordinateSystems.Transformations;
 namespace LANNOLOR.Projections
 {
     /// <summary>
-    /// A projection given by its WKT text.
+    /// A projection given by its WKT text: a projected system, or a geographic one (longitude and
+    /// latitude), whose origin is (0, 0) and which leaves geographic points as they are.
     /// </summary>
     public class MapProjection
     {
@@ -17,9 +18,10 @@ namespace LANNOLOR.Projections
         /// </summary>
         public MapProjection(string wkt, bool isProjected)
         {
-            _projection = new CoordinateSystemFactory().CreateFromWkt(wkt) as ProjectedCoordinateSystem;
-            if (_projection == null)
-                throw new ArgumentException("Not a projected coordinate system: " + wkt);
+            CoordinateSystem coordinateSystem = new CoordinateSystemFactory().CreateFromWkt(wkt);
+            _projection = coordinateSystem as ProjectedCoordinateSystem;
+            if (_projection == null && !(coordinateSystem is GeographicCoordinateSystem))
+                throw new ArgumentException("Not a projected or geographic coordinate system: " + wkt);
         }
 
         /// <summary>
@@ -45,6 +47,12 @@ namespace LANNOLOR.Projections
         /// </summary>
         public void Geo2Proj(double longitude, double latitude, out double x, out double y)
         {
+            if (_projection == null)
+            {
+                x = longitude;
+                y = latitude;
+                return;
+            }
             ICoordinateTransformation transformation = new CoordinateTransformationFactory()
                 .CreateFromCoordinateSystems(_projection.GeographicCoordinateSystem, _projection);
             double[] point = transformation.MathTransform.Transform(new[] { longitude, latitude });
@@ -54,7 +62,7 @@ namespace LANNOLOR.Projections
 
         private double ParameterOrZero(string name)
         {
-            ProjectionParameter parameter = _projection.Projection.GetParameter(name);
+            ProjectionParameter parameter = _projection == null ? null : _projection.Projection.GetParameter(name);
             return parameter == null ? 0 : parameter.Value;
         }
     }
