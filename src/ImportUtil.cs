@@ -36,7 +36,7 @@ namespace LANNOLOR.MHydro.Import.FromM11
         /// </summary>
         public static bool MHydroHasFeatureProjection(RootPfs _rootPfs)
         {
-            return !MapProjection.IsLocal(_rootPfs.CoordinateSystem.MapProjection);
+            return !MapProjection.IsLocal(_rootPfs.CoordinateSystem.FeatureProjection);
         }
 
         /// <summary>

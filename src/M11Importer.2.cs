@@ -32,7 +32,7 @@ namespace LANNOLOR.MHydro.Import.FromM11
                     FilePath = new FilePath(strEcoLab)
                 };
 
-                _mike1DData.EcoLabData = new LANNOLOR.Mike1D.EcoLabDataAccess.EcoLabData();
+                _mike1DData.EcoLabData = new LANNOLOR.Mike1D.EcoLabDataAccess.EcoLabData { Connection = conn1 };
                 _mike1DData.ADComponentData = new LANNOLOR.Mike1D.ADDataAccess.ADComponentData();                 
                 var ecoLab11Bridge = new EcoLab11Bridge(_mike1DData.EcoLabData,_mike1DData.ADComponentData) { FilePath = conn1.FilePath };
                 ecoLab11Bridge.Open(a1Diagnostics);

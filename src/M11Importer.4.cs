@@ -216,10 +216,9 @@ namespace LANNOLOR.MHydro.Import.FromM11
                         distr = WND;
                         string windVelocityId;
                         // The mapping key adds the wind-speed quantity ID to the boundary ID, so
-                        // velocity and direction from one boundary get separate keys. The lookup
-                        // uses the plain boundary ID, though, so if that plain ID is already
-                        // mapped, nothing is added.
-                        if (!this.DABoundaryIDToName.TryGetValue(bnd.BoundaryID, out windVelocityId))
+                        // velocity and direction from one boundary get separate keys; a key that
+                        // is already mapped is kept.
+                        if (!this.DABoundaryIDToName.TryGetValue(bnd.BoundaryID + Quantity.Create(PredefinedQuantity.WindSpeed).Id, out windVelocityId))
                         {
                             DABoundaryIDToName.Add(bnd.BoundaryID + Quantity.Create(PredefinedQuantity.WindSpeed).Id, WND.ID);
                         }
@@ -244,7 +243,7 @@ namespace LANNOLOR.MHydro.Import.FromM11
                         this._mhydroRootPfs.HDWindField.DirectionList.Add(WDR);
                         distr = WDR;
                         string windDirId;
-                        if (!this.DABoundaryIDToName.TryGetValue(bnd.BoundaryID,out windDirId)){
+                        if (!this.DABoundaryIDToName.TryGetValue(bnd.BoundaryID + Quantity.Create(PredefinedQuantity.WindDirection).Id,out windDirId)){
                              // The suffix is the wind-direction quantity ID, which keeps this key
                              // apart from the velocity key of the same boundary.
                              DABoundaryIDToName.Add(bnd.BoundaryID + Quantity.Create(PredefinedQuantity.WindDirection).Id, WDR.ID);
