@@ -116,6 +116,35 @@ namespace LANNOLOR.MHydro.Import.FromM11.Tests
             Assert.Equal(20, dam.BreachWidthValue);
         }
 
+        /// <summary>
+        /// After an EcoLab file, boundary components are EcoLab components, given by their one-based
+        /// position among the EcoLab components (0 for none).
+        /// </summary>
+        [Fact]
+        public void EcoLabComponentsByPosition()
+        {
+            var root = new RootPfs();
+            var importer = new M11Importer(root);
+            string message;
+            importer.Import_NetWorkFile(Bnd("network.json"), out message);
+            importer.Import_EcoLabFile(TestFiles.Path("ecolab", "ecolab.json"), out message);
+
+            Assert.True(importer.Import_Bnd11File(Bnd("rules.json"), out message), message);
+            var ad = Find(root, "Boundary1").ADBoundaryList;
+            Assert.All(ad, c => Assert.Equal(EnumADComponentType.EcoLab, c.ComponentType));
+            Assert.Equal(new[] { 0, 1 }, ad.Select(c => c.WQComponentID));
+        }
+
+        [Fact]
+        public void WindSpansOfOneBoundary()
+        {
+            M11Importer importer;
+            RootPfs root = ImportRules(out importer);
+
+            Assert.Equal(new[] { 500.0, 1000 }, root.HDWindField.VelocityList.Select(v => v.ToChainage));
+            Assert.Equal(new[] { 90.0, 180 }, root.HDWindField.DirectionList.Select(d => d.DirectionValue));
+        }
+
         [Fact]
         public void NamesDataAssimilationBoundaries()
         {

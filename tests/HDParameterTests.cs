@@ -71,6 +71,16 @@ namespace LANNOLOR.MHydro.Import.FromM11.Tests
         }
 
         /// <summary>
+        /// With resistance by zones the global number is the first global value.
+        /// </summary>
+        [Fact]
+        public void ZoneResistanceGlobalNumber()
+        {
+            Assert.True(Import("{ \"BedResistance\": { \"ResistanceZoneApproach\": \"Zone\", \"ResistanceValues\": { \"GlobalValue\": [ 12.5, 1.0 ] } } }", out string message), message);
+            Assert.Equal(12.5, _root.HDBedResistanceList.GlobalResistanceNumber);
+        }
+
+        /// <summary>
         /// An item type the setup does not support is left out with a warning, and the import fails.
         /// </summary>
         [Fact]

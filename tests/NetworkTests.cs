@@ -104,9 +104,9 @@ namespace LANNOLOR.MHydro.Import.FromM11.Tests
         [InlineData(true, "UTM-32", null, true)]
         public void ReprojectionQuestion(bool hasBranch, string setupProjection, string fileProjection, bool ask)
         {
+            // The setup is what a first network import of that projection leaves.
             var root = new RootPfs();
-            root.CoordinateSystem.MapProjection = setupProjection;
-            root.CoordinateSystem.FeatureProjection = setupProjection;
+            ImportUtil.UpdateFeatureProjectionAfterImporting(root, setupProjection);
             if (hasBranch)
             {
                 root.BranchList.Add(new BranchPfs(new LineShape(), root));
