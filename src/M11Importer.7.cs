@@ -182,6 +182,7 @@ namespace LANNOLOR.MHydro.Import.FromM11
             message = string.Empty;
             try
             {
+                _diagnosticMessageList.Clear();
                 Import_HDFile(new FilePath(FullFilePath), new Diagnostics());
                 // Success is judged only by the importer's own message list; the Diagnostics
                 // passed to the bridge is a fresh object whose contents are not read here.
