@@ -210,6 +210,7 @@ namespace LANNOLOR.MHydro.Import.FromM11
             message = String.Empty;
             try
             {
+                _diagnosticMessageList.Clear();
                 Import_ADFile(new FilePath(filePath), new Diagnostics());
                 // Success means the import both completed and produced no diagnostic messages;
                 // warnings alone make it return false, while the message text still lists them.
@@ -237,6 +238,7 @@ namespace LANNOLOR.MHydro.Import.FromM11
             message = String.Empty;
             try
             {
+                _diagnosticMessageList.Clear();
                 Import_RRFile(new FilePath(filePath), new Diagnostics());
                 // As with the AD import, any diagnostic message, warnings included, turns the
                 // result into false.

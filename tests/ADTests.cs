@@ -83,5 +83,16 @@ namespace LANNOLOR.MHydro.Import.FromM11.Tests
             // Without a global value the global dispersion keeps what it held.
             Assert.Equal(0, root.ADDispersionList.DispersionFactor);
         }
+
+        [Fact]
+        public void GoodFileAfterFaultyOneHasItsOwnMessage()
+        {
+            var importer = new M11Importer(new RootPfs());
+            Assert.True(importer.Import_NetWorkFile(TestFiles.Path("ad", "network.json"), out string message), message);
+            Assert.False(importer.Import_ADFile(TestFiles.Path("ad", "unknown.json"), out message));
+
+            Assert.True(importer.Import_ADFile(TestFiles.Path("ad", "ad.json"), out message));
+            Assert.Equal("", message);
+        }
     }
 }
