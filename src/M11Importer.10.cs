@@ -122,6 +122,7 @@ namespace LANNOLOR.MHydro.Import.FromM11
             gatePfs.UCSubCoef = sluiceGate.UsA;
             gatePfs.UCSubExp = sluiceGate.UsB;
             gatePfs.UCFreeCoef = sluiceGate.UfA;
+            gatePfs.UCFreeExp = sluiceGate.UfB;
          }
 
          // ReservoirPfs

@@ -353,9 +353,7 @@ namespace LANNOLOR.MHydro.Import.FromM11
                                                     tmpBridge.Entrance, true, 1);
                                                 break;
                                             case EnumBridgeOpeningType.Culvert:
-                                                // Unlike the other right-side cases, the culvert
-                                                // wingwall table is written without transposing.
-                                                MakeBridgeTablePfs(surfaceFlow.TableGeometry.WingwallsTableR, tmpBridge.Entrance,
+                                                MakeBridgeTablePfsTranspose(surfaceFlow.TableGeometry.WingwallsTableR, tmpBridge.Entrance,
                                                     false, 1);
                                                 break;
                                             default:
@@ -366,21 +364,20 @@ namespace LANNOLOR.MHydro.Import.FromM11
                                         opArgs.EmbankmentR = geometry.SlopeRight;
                                         switch (surfaceFlow.OpeningTypeRight) {
                                             case EnumBridgeOpeningType.Bridge:
-                                                // These right-side calls write into the right
-                                                // base-coefficient tables but clear the left-side
-                                                // flags on the same table geometry object. Here
+                                                // The right side takes the second base-coefficient
+                                                // table and clears the right-side flags. Here
                                                 // stuff and opArgs both refer to
                                                 // surfaceFlow.TableGeometry.
-                                                MakeBridgeTablePfsTranspose(stuff.BasecoefTableR_II, tmpBridge.BaseCoef, true);
-                                                stuff.AverageDepthL = false;
+                                                MakeBridgeTablePfsTranspose(stuff.BasecoefTableR_II, tmpBridge.BaseCoef, true, 1);
+                                                stuff.AverageDepthR = false;
                                                 break;
                                             case EnumBridgeOpeningType.Combined:
-                                                MakeBridgeTablePfsTranspose(stuff.BasecoefTableR_III, tmpBridge.BaseCoef, true);
-                                                stuff.AbutmentL = false;
+                                                MakeBridgeTablePfsTranspose(stuff.BasecoefTableR_III, tmpBridge.BaseCoef, true, 1);
+                                                stuff.AbutmentR = false;
                                                 break;
                                             case EnumBridgeOpeningType.Culvert:
-                                                MakeBridgeTablePfsTranspose(stuff.BasecoefTableR_IV, tmpBridge.BaseCoef, true);
-                                                stuff.WingwallsL = false;
+                                                MakeBridgeTablePfsTranspose(stuff.BasecoefTableR_IV, tmpBridge.BaseCoef, true, 1);
+                                                stuff.WingwallsR = false;
                                                 break;
                                             default:
                                                 throw new ArgumentOutOfRangeException();

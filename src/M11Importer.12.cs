@@ -644,6 +644,10 @@ namespace LANNOLOR.MHydro.Import.FromM11
                                     continue;
                                 case "start":
                                     continue;
+                                case "open":
+                                    continue;
+                                case "close":
+                                    continue;
                                 case "startlevel":
                                     controllableParameter = ControllableParameter.StartLevel;
                                     addName = "-start";

@@ -691,8 +691,12 @@ namespace LANNOLOR.MHydro.Import.FromM11
             bridge.Open(diagnostics);
             _ImportDataAssimation(diagnostics);
 
-            // Returns true even when diagnostics hold errors, and message is always empty.
-            return true;
+            // The message holds this file's diagnostics, and errors among them make the import fail.
+            _diagnosticMessageList.Clear();
+            _diagnosticHandler.WriteAllIssuesRecursive(diagnostics);
+            _diagnosticHandler.WriteSkippedMessagesSummary();
+            message = _GetDiagnosticsAsString();
+            return diagnostics.ErrorCountRecursive == 0;
         }
     }
 }

@@ -318,13 +318,11 @@ namespace LANNOLOR.MHydro.Import.FromM11
 						/* Data assimilition uses the boundary id, where MIKE 1D uses the name
 						 * this is the fix in case the names are missing
 						 */
-						if (boundary.StatType == KFBoundaryType.LateralInflow)
+						// Lateral inflow boundaries may be keyed by id plus component id. When that
+						// combined key is also absent, the boundary is reported like any other.
+						if (boundary.StatType == KFBoundaryType.LateralInflow && DABoundaryIDToName.TryGetValue(boundary.Id + boundary.ComponentId, out boundName))
 						{
-							// Lateral inflow boundaries may be keyed by id plus component id. The
-							// indexer throws KeyNotFoundException if that combined key is also
-							// absent, so such a boundary stops the import instead of reaching the
-							// diagnostics.
-							pertParam.Name = DABoundaryIDToName[boundary.Id + boundary.ComponentId];
+							pertParam.Name = boundName;
 						}
 						else
 						{

@@ -122,22 +122,26 @@ namespace LANNOLOR.MHydro.Import.FromM11
                             BranchPfs connect2Branch = null;
 
                             GetStartConnectionInfo(reach.LocationSpan.ID, reach.LocationSpan.StartChainage, branchName, chainage, out startBranch, out connect2Branch);
+                            // Without a single target branch (no same-named branch covers the
+                            // chainage, or three or more do) no connection is made.
+                            if (connect2Branch != null)
+                            {
+                                // A river node is added on the target branch at the connection
+                                // chainage. The connection line runs from the first vertex of the
+                                // start branch to that node.
+                                RiverNodePfs topnode = connect2Branch.AddRiverNode(chainage);
+                                startBranch.UpStreamConnRiverNodeID = topnode.ObjectID;
+                                LineShape lineshape = new LineShape();
 
-                            // A river node is added on the target branch at the connection
-                            // chainage. The connection line runs from the first vertex of the
-                            // start branch to that node.
-                            RiverNodePfs topnode = connect2Branch.AddRiverNode(chainage);
-                            startBranch.UpStreamConnRiverNodeID = topnode.ObjectID;
-                            LineShape lineshape = new LineShape();
-
-                            Vertex start = startBranch.Shape.Vertices[0];
-                            lineshape.Vertices.Add(new Vertex(start.X, start.Y));
-                            lineshape.Vertices.Add(new Vertex(topnode.Shape.X, topnode.Shape.Y));
-                            ConnectionPfs connection = new ConnectionPfs(lineshape, _mhydroRootPfs);  
-                            connection.RiverNodeID = topnode.ObjectID;
-                            connection.StartBranchID = startBranch.ObjectID;
-                            connection.StartPoint = StartingPoint.Start;
-                            _mhydroRootPfs.ConnectionList.Add(connection);
+                                Vertex start = startBranch.Shape.Vertices[0];
+                                lineshape.Vertices.Add(new Vertex(start.X, start.Y));
+                                lineshape.Vertices.Add(new Vertex(topnode.Shape.X, topnode.Shape.Y));
+                                ConnectionPfs connection = new ConnectionPfs(lineshape, _mhydroRootPfs);  
+                                connection.RiverNodeID = topnode.ObjectID;
+                                connection.StartBranchID = startBranch.ObjectID;
+                                connection.StartPoint = StartingPoint.Start;
+                                _mhydroRootPfs.ConnectionList.Add(connection);
+                            }
 
                         }
                     }
@@ -150,21 +154,23 @@ namespace LANNOLOR.MHydro.Import.FromM11
                             BranchPfs connect2Branch = null;
 
                             GetEndConnectionInfo(reach.LocationSpan.ID, reach.LocationSpan.EndChainage, branchName, chainage, out endBranch, out connect2Branch);
-                                                        
-                            RiverNodePfs dwnode = connect2Branch.AddRiverNode(chainage);
-                            endBranch.DownStreamConnRiverNodeID = dwnode.ObjectID;
+                            if (connect2Branch != null)
+                            {
+                                RiverNodePfs dwnode = connect2Branch.AddRiverNode(chainage);
+                                endBranch.DownStreamConnRiverNodeID = dwnode.ObjectID;
 
-                            LineShape lineshape = new LineShape();
-                            // The downstream connection starts from the last vertex of the branch
-                            // geometry.
-                            Vertex end = endBranch.Shape.Vertices[endBranch.Shape.Vertices.Count - 1];
-                            lineshape.Vertices.Add(new Vertex(end.X, end.Y));
-                            lineshape.Vertices.Add(new Vertex(dwnode.Shape.X, dwnode.Shape.Y));
-                            ConnectionPfs connection = new ConnectionPfs(lineshape, _mhydroRootPfs);  
-                            connection.RiverNodeID = dwnode.ObjectID;
-                            connection.StartBranchID = endBranch.ObjectID;
-                            connection.StartPoint = StartingPoint.End;
-                            _mhydroRootPfs.ConnectionList.Add(connection);                            
+                                LineShape lineshape = new LineShape();
+                                // The downstream connection starts from the last vertex of the branch
+                                // geometry.
+                                Vertex end = endBranch.Shape.Vertices[endBranch.Shape.Vertices.Count - 1];
+                                lineshape.Vertices.Add(new Vertex(end.X, end.Y));
+                                lineshape.Vertices.Add(new Vertex(dwnode.Shape.X, dwnode.Shape.Y));
+                                ConnectionPfs connection = new ConnectionPfs(lineshape, _mhydroRootPfs);  
+                                connection.RiverNodeID = dwnode.ObjectID;
+                                connection.StartBranchID = endBranch.ObjectID;
+                                connection.StartPoint = StartingPoint.End;
+                                _mhydroRootPfs.ConnectionList.Add(connection);
+                            }
 
                         }
                     }

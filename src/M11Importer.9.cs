@@ -188,8 +188,8 @@ namespace LANNOLOR.MHydro.Import.FromM11
 
             Culvert culvert = m1dStructure as Culvert;
 
-            // NoQHRelations is first taken from the negative-flow relation count. It is
-            // overwritten further down with the count of positive-flow relations actually added.
+            // NoQHRelations is first taken from the negative-flow relation count (0 without that
+            // table). It is overwritten further down with the count of positive-flow relations actually added.
             CulvertPfs newCulvert = new CulvertPfs(_mhydroRootPfs)
             {
                 BranchID = branchId,
@@ -214,7 +214,7 @@ namespace LANNOLOR.MHydro.Import.FromM11
                 IrregularType = culvert.Geometry.GeometryType == CulvertSectionTypes.Irregular ? IrregularType.Irregular : IrregularType.Table,
                 DSInvert = culvert.DownstreamInvertLevel,
                 Length = culvert.Length,
-                NoQHRelations = culvert.QhFlowtypeRelationsNegativeFlow.Count,
+                NoQHRelations = culvert.QhFlowtypeRelationsNegativeFlow?.Count ?? 0,
                 NoCulvert = culvert.Multiplicator,
                 SectionType = culvert.Geometry.Closed ? SectionType.Closed : SectionType.Open,
                 USInvert = culvert.UpstreamInvertLevel
@@ -339,7 +339,7 @@ namespace LANNOLOR.MHydro.Import.FromM11
             // are indexed with the same i below, so each must have at least that many entries.
             linkChannel.NoQh = culvert.HydraulicParameters.Count;
 
-            linkChannel.LevelWidthList.Clear();
+            linkChannel.DepthWidthList.Clear();
             for (int i = 0; i < culvert.Geometry.Data.Count; i++)
             {
                 DepthWidth depthWidth = new DepthWidth();
@@ -348,6 +348,7 @@ namespace LANNOLOR.MHydro.Import.FromM11
                 linkChannel.DepthWidthList.Add(depthWidth);
             }
 
+            linkChannel.LinkChannelQHRelationsList.Clear();
             for (int i = 0; i < culvert.HydraulicParameters.Count; i++)
             {
                 LinkChannelQHRelations linkChannelQHRelations = new LinkChannelQHRelations();

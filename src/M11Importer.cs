@@ -242,12 +242,11 @@ namespace LANNOLOR.MHydro.Import.FromM11
                         }
                         _ImportDataAssimation(diagnostics);
                     }
-
-                    // Collected diagnostics are written to the message list only in recursive
-                    // mode.
-                    _diagnosticHandler.WriteAllIssuesRecursive(diagnostics);
-                    _diagnosticHandler.WriteSkippedMessagesSummary();
                 }
+
+                // Collected diagnostics are written to the message list in both modes.
+                _diagnosticHandler.WriteAllIssuesRecursive(diagnostics);
+                _diagnosticHandler.WriteSkippedMessagesSummary();
             }
             catch (Exception ex)
             {
@@ -662,7 +661,9 @@ namespace LANNOLOR.MHydro.Import.FromM11
         {
             Diagnostics subDiagnostics = new Diagnostics();
             string message = string.Empty;
-            Import_EcoLabFile(strEcoLab, out message);
+            // A failure goes into the caller's diagnostics.
+            if (!Import_EcoLabFile(strEcoLab, out message))
+                diagnostics.Error("GE_ERR_Generic", message.TrimEnd());
         }
     }
 }

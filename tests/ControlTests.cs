@@ -112,6 +112,16 @@ namespace LANNOLOR.MHydro.Import.FromM11.Tests
             Assert.Equal(ControllableParameter.StopLevel, Rule(root, "P1-stop").Controllableparameter);
             Assert.Equal(ControllableParameter.MinDischarge, Rule(root, "D1-min").Controllableparameter);
 
+            // A pump opened by its rule keeps the discharge.
+            string open = Path.GetTempFileName();
+            File.WriteAllText(open, File.ReadAllText(TestFiles.Path("nwk", "control.json")).Replace("\"Start\"", "\"Open\""));
+            root = new RootPfs();
+            ok = new M11Importer(root).Import_NetWorkFile(open, out message);
+            File.Delete(open);
+            Assert.True(ok, message);
+            Assert.Equal(ControllableParameter.Discharge, Rule(root, "P1").Controllableparameter);
+            Assert.Equal(ActionValueType.Open, Rule(root, "P1").RuleList[0].ActionValueType);
+
             // A target the structure type does not know fails the whole import.
             string file = Path.GetTempFileName();
             File.WriteAllText(file, File.ReadAllText(TestFiles.Path("nwk", "control.json")).Replace("\"MaxLevel\"", "\"Foo\""));

@@ -142,6 +142,18 @@ namespace LANNOLOR.MHydro.Import.FromM11.Tests
         }
 
         [Fact]
+        public void UnknownLateralInflowFailsWithMessage()
+        {
+            string path = Path.GetTempFileName();
+            File.WriteAllText(path, "{ \"Boundaries\": [ { \"Id\": \"LATX\", \"ComponentId\": \"Discharge\", \"StatType\": \"LateralInflow\" } ] }");
+            bool imported = new M11Importer(new RootPfs()).Import_DAFile(path, out string message);
+            File.Delete(path);
+
+            Assert.False(imported);
+            Assert.Contains("Data Assimilation Boundary LATX not found", message);
+        }
+
+        [Fact]
         public void UnknownBoundaryReportedInWholeSetup()
         {
             RootPfs root = new RootPfs();

@@ -79,5 +79,14 @@ namespace LANNOLOR.MHydro.Import.FromM11.Tests
             Assert.StartsWith("Index was out of range", message);
             Assert.Empty(root.WQRiver.WQRiverData.WQRiverModelList);
         }
+
+        [Fact]
+        public void FailingFileFailsWholeSetup()
+        {
+            bool imported = new M11Importer(new RootPfs()).Import_Sim11File(TestFiles.Path("ecolab", "sim.json"), true, out string message);
+
+            Assert.False(imported);
+            Assert.StartsWith("Index was out of range", message);
+        }
     }
 }

@@ -48,6 +48,32 @@ namespace LANNOLOR.MHydro.Import.FromM11.Tests
             Assert.Equal(200, weir.Shape.X, 6);
         }
 
+        /// <summary>
+        /// Sluice gate exponent, a culvert without negative-flow relations, the right side of an
+        /// asymmetric FHWA bridge, a connection to no branch and a link channel of two culverts.
+        /// </summary>
+        [Fact]
+        public void StructureDetails()
+        {
+            var root = new RootPfs();
+            bool ok = new M11Importer(root).Import_NetWorkFile(TestFiles.Path("nwk", "structures.json"), out string message);
+            Assert.True(ok, message);
+
+            Assert.Equal(1.5, root.Structures.GateList.Single().UCFreeExp);
+            Assert.Equal(1, root.Structures.CulvertList.Single().NoQHRelations);
+
+            BridgeTableGeometryPfs geometry = root.Structures.BridgeList.Single().SubBridges[0].FreeSurfaceFlow.TableGeometry;
+            Assert.Equal(new[] { false, true, true, false }, new[] { geometry.AverageDepthL, geometry.AverageDepthR, geometry.WingwallsL, geometry.WingwallsR });
+            // The right side reads the second tables, the wingwall table transposed as the left one.
+            Assert.Equal(new[] { 0.0, 5, 6 }, geometry.WingwallsTableR.LeftCol);
+            Assert.Equal(new[] { 5.0, 6 }, geometry.BasecoefTableR_IV.LeftCol);
+
+            Assert.Empty(root.ConnectionList);
+            LinkChannelPfs linkChannel = root.BranchList.Single(b => b.Name == "LC1").LinkChannel;
+            Assert.Equal(new[] { 4.0, 6 }, linkChannel.DepthWidthList.Select(d => d.Width));
+            Assert.Single(linkChannel.LinkChannelQHRelationsList);
+        }
+
         [Fact]
         public void StructureBranchIsFoundByNameChainageAndTopoId()
         {

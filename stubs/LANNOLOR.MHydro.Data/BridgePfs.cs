@@ -227,9 +227,15 @@ namespace LANNOLOR.MHydro.Data
 
         public bool AverageDepthL { get; set; } = true;
 
+        public bool AverageDepthR { get; set; } = true;
+
         public bool AbutmentL { get; set; } = true;
 
+        public bool AbutmentR { get; set; } = true;
+
         public bool WingwallsL { get; set; } = true;
+
+        public bool WingwallsR { get; set; } = true;
 
         public bool BaseCoefL { get; set; } = true;
 

@@ -201,8 +201,6 @@ namespace LANNOLOR.MHydro.Data
         /// </summary>
         public int NoQh { get; set; }
 
-        public MHydroListBase<DepthWidth> LevelWidthList { get; } = new MHydroListBase<DepthWidth>();
-
         public MHydroListBase<DepthWidth> DepthWidthList { get; } = new MHydroListBase<DepthWidth>();
 
         public MHydroListBase<LinkChannelQHRelations> LinkChannelQHRelationsList { get; } = new MHydroListBase<LinkChannelQHRelations>();

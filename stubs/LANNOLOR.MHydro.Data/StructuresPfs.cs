@@ -615,6 +615,8 @@ namespace LANNOLOR.MHydro.Data
         public double UCSubExp { get; set; }
 
         public double UCFreeCoef { get; set; }
+
+        public double UCFreeExp { get; set; }
     }
 
     /// <summary>

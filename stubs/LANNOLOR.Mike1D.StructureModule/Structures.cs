@@ -591,6 +591,8 @@ namespace LANNOLOR.Mike1D.StructureModule
         double UsB { get; }
 
         double UfA { get; }
+
+        double UfB { get; }
     }
 
     /// <summary>
@@ -688,6 +690,8 @@ namespace LANNOLOR.Mike1D.StructureModule
         public double UsB { get; set; }
 
         public double UfA { get; set; }
+
+        public double UfB { get; set; }
     }
 
     #endregion
