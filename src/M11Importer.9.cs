@@ -189,7 +189,8 @@ namespace LANNOLOR.MHydro.Import.FromM11
             Culvert culvert = m1dStructure as Culvert;
 
             // NoQHRelations is first taken from the negative-flow relation count (0 without that
-            // table). It is overwritten further down with the count of positive-flow relations actually added.
+            // table). It is overwritten further down with the count of positive-flow relations
+            // actually added.
             CulvertPfs newCulvert = new CulvertPfs(_mhydroRootPfs)
             {
                 BranchID = branchId,
