@@ -22,29 +22,29 @@ namespace LANNOLOR.MHydro.Import.FromM11
             switch (bedResistanceType)
             {
                 case ResistanceFormulation.Chezy:
-                    _mhydroRootPfs.HDBedResistanceList.GlobalFormula = (EnumBedResistanceFormula)1;
+                    _mhydroRootPfs.HDBedResistanceList.GlobalFormula = EnumBedResistanceFormula.Chezy;
                     break;
                 case ResistanceFormulation.Manning:
-                    _mhydroRootPfs.HDBedResistanceList.GlobalFormula = (EnumBedResistanceFormula)0;
+                    _mhydroRootPfs.HDBedResistanceList.GlobalFormula = EnumBedResistanceFormula.Manning;
                     break;
                 case ResistanceFormulation.Strickler:
-                    _mhydroRootPfs.HDBedResistanceList.GlobalFormula = (EnumBedResistanceFormula)2;
+                    _mhydroRootPfs.HDBedResistanceList.GlobalFormula = EnumBedResistanceFormula.Strickler;
                     break;
                 case ResistanceFormulation.HydraulicRadius_White_Colebrook:
                 case ResistanceFormulation.HydraulicRadius_Colebrook_White:
                 case ResistanceFormulation.HydraulicRadius_Cone:
                 case ResistanceFormulation.HydraulicRadius_Darcy:
-                    // All four hydraulic-radius formulations, and any unknown one, map to formula
-                    // 3, so this step does not keep the difference between them.
-                    _mhydroRootPfs.HDBedResistanceList.GlobalFormula = (EnumBedResistanceFormula)3;
+                    // All four hydraulic-radius formulations, and any unknown one, map to
+                    // HydraulicRadius, so this step does not keep the difference between them.
+                    _mhydroRootPfs.HDBedResistanceList.GlobalFormula = EnumBedResistanceFormula.HydraulicRadius;
                     break;
                 case ResistanceFormulation.Unknown:
                 default:
-                    _mhydroRootPfs.HDBedResistanceList.GlobalFormula = (EnumBedResistanceFormula)3;
+                    _mhydroRootPfs.HDBedResistanceList.GlobalFormula = EnumBedResistanceFormula.HydraulicRadius;
                     break;
             }
-            // The approach is always set to 0, whatever the source zone approach.
-            _mhydroRootPfs.HDBedResistanceList.GlobalApproach = (EnumBedResistanceApproach)0;
+            // The approach is always set to Uniform, whatever the source zone approach.
+            _mhydroRootPfs.HDBedResistanceList.GlobalApproach = EnumBedResistanceApproach.Uniform;
             if (hdParameterData.BedResistance.ResistanceZoneApproach == ResistanceZoneApproachType.Global)
             {
                 _mhydroRootPfs.HDBedResistanceList.GlobalResistanceNumber = hdParameterData.BedResistance.GlobalResistanceValue;
@@ -62,47 +62,42 @@ namespace LANNOLOR.MHydro.Import.FromM11
                 // wins. Without this check, Add would throw on such a duplicate.
                 if (!allBranchDict.ContainsKey(branchPfs.Name.ToLower()))
                 {
-                    allBranchDict.Add(branchPfs.Name.ToLower(), ((GenericObjectBase)branchPfs).ObjectID);
+                    allBranchDict.Add(branchPfs.Name.ToLower(), branchPfs.ObjectID);
                 }
             }
-            Dictionary<string, Guid> bedResistanceBranchRef = null;
+            Dictionary<string, Guid> branchIdByName = null;
             // The name-to-GUID map filled earlier takes priority when it has entries. Otherwise
             // branches are matched by their own names. Every reach lookup below uses this same map
             // and matches names in lower case.
             if (_nameGuidDict != null && _nameGuidDict.Count > 0)
             {
-                bedResistanceBranchRef = _nameGuidDict;
+                branchIdByName = _nameGuidDict;
             }
             else
             {
-                bedResistanceBranchRef = allBranchDict;
+                branchIdByName = allBranchDict;
             }
             foreach (NetworkReachDataSet<double[]> resistanceDataSet in hdParameterData.BedResistance.ResistanceValues.ReachData)
             {
                 Guid branchID;
-                if (!bedResistanceBranchRef.TryGetValue(resistanceDataSet.ReachId.ToLower(), out branchID))
+                if (!branchIdByName.TryGetValue(resistanceDataSet.ReachId.ToLower(), out branchID))
                 {
                     // Reaches with no chainages cannot be matched by name, and are skipped without
                     // a warning because they hold no data.
                     if (resistanceDataSet.Chainages.Count > 0)
                     {
                         // The reach ID fills both format slots of the message.
-                        _WriteMessage((DiagnosticsHandler.MessageType)1, string.Format(Resources.ImportHDParameter_BedResistanceIgnored, new object[2]
-                        {
-                            resistanceDataSet.ReachId,
-                            resistanceDataSet.ReachId
-                        }));
+                        _WriteMessage(DiagnosticsHandler.MessageType.Warning, string.Format(Resources.ImportHDParameter_BedResistanceIgnored, resistanceDataSet.ReachId, resistanceDataSet.ReachId));
                     }
                     continue;
                 }
-                foreach (double chain in resistanceDataSet.Chainages)
+                foreach (double chainage in resistanceDataSet.Chainages)
                 {
-                    double chainage = chain;
                     HDBedResistancePfs bedResistancePfs = new HDBedResistancePfs(branchID, new ThinkGeo.MapSuite.Core.PointShape(), _mhydroRootPfs)
                     {
                         Chainage = chainage
                     };
-                    ((MapObjectBase)bedResistancePfs).ReCalculateShape();
+                    bedResistancePfs.ReCalculateShape();
                     double[] resistanceNumber;
                     resistanceDataSet.GetValue(chainage, out resistanceNumber);
                     // Only the first value of the resistance array at each chainage is used.
@@ -111,27 +106,26 @@ namespace LANNOLOR.MHydro.Import.FromM11
                 }
             }
 
-            _mhydroRootPfs.HdInitialConditionList.GlobalDischargeType = (EnumDischargeType)0;
-            // Initial discharge is always imported as discharge type 0, both globally and per
+            _mhydroRootPfs.HdInitialConditionList.GlobalDischargeType = EnumDischargeType.Discharge;
+            // Initial discharge is always imported as discharge type Discharge, both globally and per
             // point.
             _mhydroRootPfs.HdInitialConditionList.GlobalDischarge = hdParameterData.InitialConditions.Discharge.GlobalValue.Discharge;
-            // LevelBased picks level type 0; otherwise LevelDepth is stored as type 1 while still
+            // LevelBased picks level type Level; otherwise LevelDepth is stored as Depth while still
             // going into GlobalWaterLevel.
-            _mhydroRootPfs.HdInitialConditionList.GlobalLevelType = hdParameterData.InitialConditions.WaterLevelDepth.GlobalValue.LevelBased ? (EnumLevelType)0 : (EnumLevelType)1;
+            _mhydroRootPfs.HdInitialConditionList.GlobalLevelType = hdParameterData.InitialConditions.WaterLevelDepth.GlobalValue.LevelBased ? EnumLevelType.Level : EnumLevelType.Depth;
             _mhydroRootPfs.HdInitialConditionList.GlobalWaterLevel = hdParameterData.InitialConditions.WaterLevelDepth.GlobalValue.LevelDepth;
             foreach (NetworkReachDataSet<HDInitDischarge> discDataSet in hdParameterData.InitialConditions.Discharge.ReachData)
             {
                 Guid branchId;
-                if (bedResistanceBranchRef.TryGetValue(discDataSet.ReachId.ToLower(), out branchId))
+                if (branchIdByName.TryGetValue(discDataSet.ReachId.ToLower(), out branchId))
                 {
-                    foreach (double chain in discDataSet.Chainages)
+                    foreach (double chainage in discDataSet.Chainages)
                     {
-                        double chainage = chain;
                         HDInitialConditionsPfs initialCond = new HDInitialConditionsPfs(branchId, new ThinkGeo.MapSuite.Core.PointShape(), _mhydroRootPfs)
                         {
                             Chainage = chainage
                         };
-                        ((MapObjectBase)initialCond).ReCalculateShape();
+                        initialCond.ReCalculateShape();
                         HDInitDischarge discData;
                         // If no discharge value is found at this chainage, the point keeps the
                         // default discharge of the new object.
@@ -139,7 +133,7 @@ namespace LANNOLOR.MHydro.Import.FromM11
                         {
                             initialCond.Discharge = discData.Discharge;
                         }
-                        initialCond.DischargeType = (EnumDischargeType)0;
+                        initialCond.DischargeType = EnumDischargeType.Discharge;
                         HDWaterLevelDepth lvData;
                         // Local water levels are only taken at chainages listed in the discharge
                         // data. A level given at other points of a reach is not imported.
@@ -152,11 +146,7 @@ namespace LANNOLOR.MHydro.Import.FromM11
                 }
                 else if (discDataSet.Chainages.Count > 0)
                 {
-                    _WriteMessage((DiagnosticsHandler.MessageType)1, string.Format(Resources.ImportHDParameter_InitialConditionIgnored, new object[2]
-                    {
-                        discDataSet.ReachId,
-                        discDataSet.ReachId
-                    }));
+                    _WriteMessage(DiagnosticsHandler.MessageType.Warning, string.Format(Resources.ImportHDParameter_InitialConditionIgnored, discDataSet.ReachId, discDataSet.ReachId));
                 }
             }
 
@@ -168,17 +158,16 @@ namespace LANNOLOR.MHydro.Import.FromM11
             foreach (NetworkReachDataSet<double> windFactorDataSet in hdParameterData.WindFrictionTopoFactor.ReachData)
             {
                 Guid branchId;
-                if (bedResistanceBranchRef.TryGetValue(windFactorDataSet.ReachId.ToLower(), out branchId))
+                if (branchIdByName.TryGetValue(windFactorDataSet.ReachId.ToLower(), out branchId))
                 {
-                    foreach (double chain in windFactorDataSet.Chainages)
+                    foreach (double chainage in windFactorDataSet.Chainages)
                     {
-                        double chainage = chain;
-                        BranchPfs parent = ((MHydroListBase<BranchPfs>)_mhydroRootPfs.BranchList)[branchId];
+                        BranchPfs parent = _mhydroRootPfs.BranchList[branchId];
                         // The point comes from the branch's chainage manager. The object is shown
                         // only when a shape could be found.
                         HDWindFrictionPfs windFrictionPfs = new HDWindFrictionPfs(branchId, parent.ChainageMgr.GetPointAt(chainage), _mhydroRootPfs);
-                        ((LannolorSePfsBase)windFrictionPfs).SetVisible(2, !((object)windFrictionPfs.Shape == null));
-                        ((MapObjectChainageBase)windFrictionPfs).Chainage = chainage;
+                        windFrictionPfs.SetVisible(2, windFrictionPfs.Shape != null);
+                        windFrictionPfs.Chainage = chainage;
                         if (windFactorDataSet.GetValue(chainage, out windScalingFactor))
                         {
                             windFrictionPfs.WindScalingFactor = windScalingFactor;
@@ -188,11 +177,7 @@ namespace LANNOLOR.MHydro.Import.FromM11
                 }
                 else if (windFactorDataSet.Chainages.Count > 0)
                 {
-                    _WriteMessage((DiagnosticsHandler.MessageType)1, string.Format(Resources.ImportHDParameter_WindFrictionIgnored, new object[2]
-                    {
-                        windFactorDataSet.ReachId,
-                        windFactorDataSet.ReachId
-                    }));
+                    _WriteMessage(DiagnosticsHandler.MessageType.Warning, string.Format(Resources.ImportHDParameter_WindFrictionIgnored, windFactorDataSet.ReachId, windFactorDataSet.ReachId));
                 }
             }
 
@@ -203,19 +188,16 @@ namespace LANNOLOR.MHydro.Import.FromM11
                 Guid branchId;
                 // Unlike the other sections, an unknown reach is reported here even when it holds
                 // no values.
-                if (!bedResistanceBranchRef.TryGetValue(reachDataSet.ReachId.ToLower(), out branchId))
+                if (!branchIdByName.TryGetValue(reachDataSet.ReachId.ToLower(), out branchId))
                 {
-                    _WriteMessage((DiagnosticsHandler.MessageType)1, string.Format(Resources.ImportHDParameter_GWLeakageIgnored, new object[1]
-                    {
-                        reachDataSet.ReachId
-                    }));
+                    _WriteMessage(DiagnosticsHandler.MessageType.Warning, string.Format(Resources.ImportHDParameter_GWLeakageIgnored, reachDataSet.ReachId));
                     continue;
                 }
                 foreach (ReachLocationValue<double> locationValue in reachDataSet.Values)
                 {
                     GroundWaterLeakagePfs groundWaterLeakagePfs = new GroundWaterLeakagePfs(_mhydroRootPfs);
                     groundWaterLeakagePfs.BranchID = branchId;
-                    ((MapObjectChainageBase)groundWaterLeakagePfs).Chainage = locationValue.StartChainage;
+                    groundWaterLeakagePfs.Chainage = locationValue.StartChainage;
                     groundWaterLeakagePfs.LeakageCoeff = locationValue.Value;
                     _mhydroRootPfs.GWLeakageList.Add(groundWaterLeakagePfs);
                 }
@@ -241,31 +223,27 @@ namespace LANNOLOR.MHydro.Import.FromM11
             switch (approximationType)
             {
                 case WaveApproximationType.FullySaint_Venant:
-                    _mhydroRootPfs.SimulationCcp.GlobalWaveApproximation = (EnumWaveApproximation)0;
+                    _mhydroRootPfs.SimulationCcp.GlobalWaveApproximation = EnumWaveApproximation.FullyDynamic;
                     break;
                 case WaveApproximationType.RelaxedDiffusiveWave:
-                    _mhydroRootPfs.SimulationCcp.GlobalWaveApproximation = (EnumWaveApproximation)1;
+                    _mhydroRootPfs.SimulationCcp.GlobalWaveApproximation = EnumWaveApproximation.RelaxedDiffusive;
                     break;
                 case WaveApproximationType.KinematicWave:
-                    _mhydroRootPfs.SimulationCcp.GlobalWaveApproximation = (EnumWaveApproximation)2;
+                    _mhydroRootPfs.SimulationCcp.GlobalWaveApproximation = EnumWaveApproximation.Kinematic;
                     break;
                 case WaveApproximationType.DiffusiveWave:
-                    _mhydroRootPfs.SimulationCcp.GlobalWaveApproximation = (EnumWaveApproximation)3;
+                    _mhydroRootPfs.SimulationCcp.GlobalWaveApproximation = EnumWaveApproximation.Diffusive;
                     break;
             }
 
             foreach (NetworkReachDataSet<WaveApproximationType> waveDataSet in hdParameterData.WaveApproximation.ReachData)
             {
                 Guid branchId;
-                if (!bedResistanceBranchRef.TryGetValue(waveDataSet.ReachId.ToLower(), out branchId))
+                if (!branchIdByName.TryGetValue(waveDataSet.ReachId.ToLower(), out branchId))
                 {
                     if (waveDataSet.Chainages.Count > 0)
                     {
-                        _WriteMessage((DiagnosticsHandler.MessageType)1, string.Format(Resources.ImportHDParameter_WaveApproximationIgnored, new object[2]
-                        {
-                            waveDataSet.ReachId,
-                            waveDataSet.ReachId
-                        }));
+                        _WriteMessage(DiagnosticsHandler.MessageType.Warning, string.Format(Resources.ImportHDParameter_WaveApproximationIgnored, waveDataSet.ReachId, waveDataSet.ReachId));
                     }
                 }
                 else
@@ -277,16 +255,16 @@ namespace LANNOLOR.MHydro.Import.FromM11
                         switch (value)
                         {
                             case WaveApproximationType.FullySaint_Venant:
-                                _mhydroRootPfs.SimulationCcp.WaveApproximationList.Add(new WaveApproximationPfs(branchId, dataPoint.StartChainage, dataPoint.EndChainage, (EnumWaveApproximation)0, _mhydroRootPfs));
+                                _mhydroRootPfs.SimulationCcp.WaveApproximationList.Add(new WaveApproximationPfs(branchId, dataPoint.StartChainage, dataPoint.EndChainage, EnumWaveApproximation.FullyDynamic, _mhydroRootPfs));
                                 break;
                             case WaveApproximationType.RelaxedDiffusiveWave:
-                                _mhydroRootPfs.SimulationCcp.WaveApproximationList.Add(new WaveApproximationPfs(branchId, dataPoint.StartChainage, dataPoint.EndChainage, (EnumWaveApproximation)1, _mhydroRootPfs));
+                                _mhydroRootPfs.SimulationCcp.WaveApproximationList.Add(new WaveApproximationPfs(branchId, dataPoint.StartChainage, dataPoint.EndChainage, EnumWaveApproximation.RelaxedDiffusive, _mhydroRootPfs));
                                 break;
                             case WaveApproximationType.KinematicWave:
-                                _mhydroRootPfs.SimulationCcp.WaveApproximationList.Add(new WaveApproximationPfs(branchId, dataPoint.StartChainage, dataPoint.EndChainage, (EnumWaveApproximation)2, _mhydroRootPfs));
+                                _mhydroRootPfs.SimulationCcp.WaveApproximationList.Add(new WaveApproximationPfs(branchId, dataPoint.StartChainage, dataPoint.EndChainage, EnumWaveApproximation.Kinematic, _mhydroRootPfs));
                                 break;
                             case WaveApproximationType.DiffusiveWave:
-                                _mhydroRootPfs.SimulationCcp.WaveApproximationList.Add(new WaveApproximationPfs(branchId, dataPoint.StartChainage, dataPoint.EndChainage, (EnumWaveApproximation)3, _mhydroRootPfs));
+                                _mhydroRootPfs.SimulationCcp.WaveApproximationList.Add(new WaveApproximationPfs(branchId, dataPoint.StartChainage, dataPoint.EndChainage, EnumWaveApproximation.Diffusive, _mhydroRootPfs));
                                 break;
                         }
                     }
@@ -321,7 +299,7 @@ namespace LANNOLOR.MHydro.Import.FromM11
             _mhydroRootPfs.MapResult.MapAdditionalFloodedAreas = hd11Bridge.ApplyAdditionalFloodedAreas;
             // A null help grid becomes an empty string so the file name is never null. The same
             // applies to the map file path and the DEM path.
-            _mhydroRootPfs.MapResult.MapAdditionalFloodedAreasFilename = ((hd11Bridge.FloodedAreaHelpGrid != null) ? hd11Bridge.FloodedAreaHelpGrid : string.Empty);
+            _mhydroRootPfs.MapResult.MapAdditionalFloodedAreasFilename = hd11Bridge.FloodedAreaHelpGrid ?? string.Empty;
             foreach (MapOutputFile mapOutputFile in hdParameterData.FloodMap.MapOutputFiles)
             {
                 MapResultItemPfs mapResultPfs = new MapResultItemPfs(_mhydroRootPfs);
@@ -329,19 +307,19 @@ namespace LANNOLOR.MHydro.Import.FromM11
                 mapResultPfs.Y0 = mapOutputFile.Origin.Y;
                 mapResultPfs.Rotation = mapOutputFile.Rotation;
                 mapResultPfs.CellSize = mapOutputFile.GridSize;
-                // Extent definition 1 is used because the grid is given by origin, rotation, cell
+                // OriginAndCellCounts is used because the grid is given by origin, rotation, cell
                 // size and cell counts.
-                mapResultPfs.ExtentDef = (EnumMapResultExtentDef)1;
+                mapResultPfs.ExtentDef = EnumMapResultExtentDef.OriginAndCellCounts;
                 mapResultPfs.NoOfJCells = mapOutputFile.Nx;
                 mapResultPfs.NoOfKCells = mapOutputFile.Ny;
-                mapResultPfs.Filename = ((mapOutputFile.FilePath.Path != null) ? mapOutputFile.FilePath.Path : string.Empty);
+                mapResultPfs.Filename = mapOutputFile.FilePath.Path ?? string.Empty;
                 mapResultPfs.MapResultType = mapOutputFile.MapType;
                 // The map storing frequency is given in units of the global result frequency, so
                 // it is multiplied by it. For example, a map frequency of 3 with a result
                 // frequency of 2 gives 6.
                 mapResultPfs.StoringFrequency = mapOutputFile.Frequency * _mhydroRootPfs.ResultPfs.ResultFrequency;
                 mapResultPfs.MapResultItem = mapOutputFile.MapItem;
-                mapResultPfs.MapResultPeriod = (mapOutputFile.IsDefaultPeriod ? (EnumMapResultPeriod)0 : (EnumMapResultPeriod)1);
+                mapResultPfs.MapResultPeriod = (mapOutputFile.IsDefaultPeriod ? EnumMapResultPeriod.Simulation : EnumMapResultPeriod.UserDefined);
                 mapResultPfs.Start = mapOutputFile.MapStartTime;
                 mapResultPfs.End = mapOutputFile.MapEndTime;
                 // The frequency unit follows the global result unit, matching the scaling of
@@ -354,13 +332,13 @@ namespace LANNOLOR.MHydro.Import.FromM11
                 ADComponentPfs component = null;
                 // A component index that is negative or beyond the AD component list leaves the
                 // map item with Guid.Empty as its component. It does not fail.
-                if (mapOutputFile.Component >= 0 && ((LannolorSEPfsListBase<ADComponentPfs>)_mhydroRootPfs.ADComponentList).Count > mapOutputFile.Component)
+                if (mapOutputFile.Component >= 0 && _mhydroRootPfs.ADComponentList.Count > mapOutputFile.Component)
                 {
-                    component = ((LannolorSEPfsListBase<ADComponentPfs>)_mhydroRootPfs.ADComponentList)[mapOutputFile.Component];
+                    component = _mhydroRootPfs.ADComponentList[mapOutputFile.Component];
                 }
                 if (component != null)
                 {
-                    mapResultPfs.Component = ((GenericObjectBase)component).ObjectID;
+                    mapResultPfs.Component = component.ObjectID;
                 }
                 else
                 {
@@ -373,7 +351,7 @@ namespace LANNOLOR.MHydro.Import.FromM11
             {
                 MapResultDEMItemPfs mapResultDemItemPfs = new MapResultDEMItemPfs(_mhydroRootPfs);
                 mapResultDemItemPfs.Order = demData.Order;
-                mapResultDemItemPfs.DEMTS.FilePath = ((demData.Filename != null) ? demData.Filename : string.Empty);
+                mapResultDemItemPfs.DEMTS.FilePath = demData.Filename ?? string.Empty;
                 // The item names are read from the DEM file only when it exists on disk. A missing
                 // file is still added, but with no item.
                 if (System.IO.File.Exists(mapResultDemItemPfs.DEMTS.FilePath))
@@ -385,7 +363,7 @@ namespace LANNOLOR.MHydro.Import.FromM11
                 // below.
                 if (mapResultDemItemPfs.Order <= 0)
                 {
-                    mapResultDemItemPfs.Order = 32767;
+                    mapResultDemItemPfs.Order = short.MaxValue;
                 }
                 _mhydroRootPfs.MapResult.MapResultDEMItemList.Add(mapResultDemItemPfs);
             }
@@ -400,18 +378,18 @@ namespace LANNOLOR.MHydro.Import.FromM11
                     TimeSeriesOutputPfs timeSeriesOutputPfs = new TimeSeriesOutputPfs(_mhydroRootPfs);
                     timeSeriesOutputPfs.TSFileName = tsoutputFile.Filename;
                     // The format is matched by exact, case-sensitive text. Anything other than
-                    // these two names, including null, becomes format 2.
+                    // these two names, including null, becomes format Other.
                     if (tsoutputFile.Format == "dfs Timeseries Bridge")
                     {
-                        timeSeriesOutputPfs.TSFormat = (EnumTimeSeriesFormat)0;
+                        timeSeriesOutputPfs.TSFormat = EnumTimeSeriesFormat.Dfs0;
                     }
                     else if (tsoutputFile.Format == "Ascii Format 1 Timeseries Bridge")
                     {
-                        timeSeriesOutputPfs.TSFormat = (EnumTimeSeriesFormat)1;
+                        timeSeriesOutputPfs.TSFormat = EnumTimeSeriesFormat.AsciiFormat1;
                     }
                     else
                     {
-                        timeSeriesOutputPfs.TSFormat = (EnumTimeSeriesFormat)2;
+                        timeSeriesOutputPfs.TSFormat = EnumTimeSeriesFormat.Other;
                     }
                     timeSeriesOutputPfs.Min = hd11Bridge.TextFileSetting.Minimum;
                     timeSeriesOutputPfs.Max = hd11Bridge.TextFileSetting.Maximum;
@@ -422,11 +400,11 @@ namespace LANNOLOR.MHydro.Import.FromM11
                     // A limited period uses Start and End. These are copied in either case.
                     if (hd11Bridge.LimitedTimeSeriesPeriod)
                     {
-                        timeSeriesOutputPfs.Period = (EnumTimeSeriesPeriod)1;
+                        timeSeriesOutputPfs.Period = EnumTimeSeriesPeriod.Limited;
                     }
                     else
                     {
-                        timeSeriesOutputPfs.Period = (EnumTimeSeriesPeriod)0;
+                        timeSeriesOutputPfs.Period = EnumTimeSeriesPeriod.Simulation;
                     }
                     timeSeriesOutputPfs.Start = hd11Bridge.StartTimeTSOutput;
                     timeSeriesOutputPfs.End = hd11Bridge.EndTimeTSOutput;
@@ -440,7 +418,7 @@ namespace LANNOLOR.MHydro.Import.FromM11
                             // with their user name and decimal count.
                             if ((int)tsoutputItem.DefaultName > 19)
                             {
-                                _WriteMessage((DiagnosticsHandler.MessageType)1, string.Format(Resources.ImportHDParameter_TSItemTypeNotSupport, ((object)tsoutputItem.DefaultName).ToString()));
+                                _WriteMessage(DiagnosticsHandler.MessageType.Warning, string.Format(Resources.ImportHDParameter_TSItemTypeNotSupport, tsoutputItem.DefaultName.ToString()));
                             }
                             else
                             {
