@@ -34,21 +34,21 @@ namespace LANNOLOR.MHydro.Import.FromM11
         /// <summary>
         /// have we defined projection settings in feature projection?
         /// </summary>
-        public static bool MHydroHasFeatureProjection(RootPfs _rootPfs)
+        public static bool MHydroHasFeatureProjection(RootPfs rootPfs)
         {
-            return !MapProjection.IsLocal(_rootPfs.CoordinateSystem.FeatureProjection);
+            return !MapProjection.IsLocal(rootPfs.CoordinateSystem.FeatureProjection);
         }
 
         /// <summary>
         /// return whether we should ask user for their decision to update feature projection settings
         /// </summary>
-        public static bool ShowReprojectionOptionDialog(RootPfs _rootPfs, string strProjection)
+        public static bool ShowReprojectionOptionDialog(RootPfs rootPfs, string strProjection)
         {
             bool fileHasProjection = ImportedFileHasProjection(strProjection);
-            bool mhydroHasFeatureProjection = MHydroHasFeatureProjection(_rootPfs);
+            bool mhydroHasFeatureProjection = MHydroHasFeatureProjection(rootPfs);
             // With no branches there is nothing to reproject, and with no projection on either
             // side there is nothing to choose between.
-            if (_rootPfs.BranchList.Count == 0 || (!fileHasProjection && !mhydroHasFeatureProjection))
+            if (rootPfs.BranchList.Count == 0 || (!fileHasProjection && !mhydroHasFeatureProjection))
             {
                 return false;
             }
@@ -56,7 +56,7 @@ namespace LANNOLOR.MHydro.Import.FromM11
             {
                 // A case-insensitive match with the current feature projection means nothing would
                 // change, so the user is not asked.
-                if (mhydroHasFeatureProjection && string.Compare(strProjection, _rootPfs.CoordinateSystem.FeatureProjection, true) == 0)
+                if (mhydroHasFeatureProjection && string.Compare(strProjection, rootPfs.CoordinateSystem.FeatureProjection, true) == 0)
                 {
                     return false;//if projection type is the same, don't ask again
                 }
@@ -73,28 +73,28 @@ namespace LANNOLOR.MHydro.Import.FromM11
         /// after we've imported a file, with or without projection, update feature projection settings for MHydro data
         /// </summary>
         /// <param name="newProjection">projection of the file to be imported, empty means no projection is defined in that file</param>
-        public static bool UpdateFeatureProjectionAfterImporting(RootPfs _rootPfs, string newProjection)
+        public static bool UpdateFeatureProjectionAfterImporting(RootPfs rootPfs, string newProjection)
         {
             // Either branch overwrites the current feature projection, so this should run only
             // after the reprojection decision has been made.
             if (ImportedFileHasProjection(newProjection))
             {
                 //the imported file has a projection
-                _rootPfs.CoordinateSystem.FeatureProjection = newProjection;
-                _rootPfs.BackgroundMap.MapVisible = true;
+                rootPfs.CoordinateSystem.FeatureProjection = newProjection;
+                rootPfs.BackgroundMap.MapVisible = true;
             }
             else
             {
                 //the imported file has no projection
-                _rootPfs.CoordinateSystem.FeatureProjection = "NON-UTM";
+                rootPfs.CoordinateSystem.FeatureProjection = "NON-UTM";
                 // Map projection is set only when the file has none; when it has one, the map
                 // projection is left as it was.
-                _rootPfs.CoordinateSystem.MapProjection = "NON-UTM";
+                rootPfs.CoordinateSystem.MapProjection = "NON-UTM";
 
-                _rootPfs.BackgroundMap.MapType = LANNOLOR.MHydro.Data.EnumBackgroundMapType.Google;
+                rootPfs.BackgroundMap.MapType = LANNOLOR.MHydro.Data.EnumBackgroundMapType.Google;
                 // The background map is hidden because unprojected coordinates cannot be placed on
                 // it.
-                _rootPfs.BackgroundMap.MapVisible = false;
+                rootPfs.BackgroundMap.MapVisible = false;
             }
             // Always returns true; callers get no failure signal from this method.
             return true;

@@ -121,7 +121,7 @@ namespace LANNOLOR.MHydro.Import.FromM11
             foreach (IStructureSourceBoundary Bnd in bndData.StructureSourceBoundaries)
             {
                 StructureSourceBoundary bnd = (StructureSourceBoundary)Bnd;
-                //DAMBRAECH
+                //DAMBREAK
                 DambreakListPfs dambreakList = this._mhydroRootPfs.Structures.DambreakList;
                 // Structure IDs are matched without regard to case, and the first match wins.
                 DambreakPfs dambreak = dambreakList.Find((DambreakPfs v) => v.ID.Equals(bnd.StructureId, StringComparison.OrdinalIgnoreCase));

@@ -306,16 +306,16 @@ namespace LANNOLOR.MHydro.Import.FromM11
                 switch (pfs.BoundaryType)
                 {
                     case EnumBoundaryType.WaterLevel:
-                        pfs.HDTS.Constraints.ItemConstraintsCollection[0].EumItemType = (eumItem?)eumItem.eumIWaterLevel;
+                        pfs.HDTS.Constraints.ItemConstraintsCollection[0].EumItemType = eumItem.eumIWaterLevel;
                         break;
                     case EnumBoundaryType.LateralInflow:
-                        pfs.HDTS.Constraints.ItemConstraintsCollection[0].EumItemType = (eumItem?)eumItem.eumIDischarge;
+                        pfs.HDTS.Constraints.ItemConstraintsCollection[0].EumItemType = eumItem.eumIDischarge;
                         break;
                     case EnumBoundaryType.Precipitation:
-                        pfs.HDTS.Constraints.ItemConstraintsCollection[0].EumItemType = (eumItem?)eumItem.eumIRainfallRate;
+                        pfs.HDTS.Constraints.ItemConstraintsCollection[0].EumItemType = eumItem.eumIRainfallRate;
                         break;
                     case EnumBoundaryType.Evaporation:
-                        pfs.HDTS.Constraints.ItemConstraintsCollection[0].EumItemType = (eumItem?)eumItem.eumIEvaporation;
+                        pfs.HDTS.Constraints.ItemConstraintsCollection[0].EumItemType = eumItem.eumIEvaporation;
                         break;
                 }
             }
@@ -345,31 +345,31 @@ namespace LANNOLOR.MHydro.Import.FromM11
 
             foreach (BoundarySourceComponent bsc in bnd.Components)
             {
-                ADBoundaryPfs atPfs = new ADBoundaryPfs(_mhydroRootPfs);
-                atPfs.BoundaryID = pfs.ObjectID;
-                atPfs.BoundaryName = pfs.Name;
+                ADBoundaryPfs adBoundaryPfs = new ADBoundaryPfs(_mhydroRootPfs);
+                adBoundaryPfs.BoundaryID = pfs.ObjectID;
+                adBoundaryPfs.BoundaryName = pfs.Name;
 
                 // With an ECO Lab connection the component is referenced by its one-based position
                 // in the component list, otherwise by the ObjectID of the matching component
                 // setup.
                 if (_mike1DData.EcoLabData != null && _mike1DData.EcoLabData.Connection != null)
                 {
-                    atPfs.ComponentType = EnumADComponentType.EcoLab;
+                    adBoundaryPfs.ComponentType = EnumADComponentType.EcoLab;
 
                     if (_mike1DData.ADComponentData != null)
                     {
                         // FindIndex returns -1 when no id matches, so an unmatched component gets
                         // 0, while a missing component list gives -1.
-                        atPfs.WQComponentID = _mike1DData.ADComponentData.Components.FindIndex(c => StringComparer.OrdinalIgnoreCase.Equals(c.Id, bsc.ComponentId)) + 1;
+                        adBoundaryPfs.WQComponentID = _mike1DData.ADComponentData.Components.FindIndex(c => StringComparer.OrdinalIgnoreCase.Equals(c.Id, bsc.ComponentId)) + 1;
                     }
                     else
                     {
-                        atPfs.WQComponentID = -1;
+                        adBoundaryPfs.WQComponentID = -1;
                     }
                 }
                 else
                 {
-                    atPfs.ComponentType = EnumADComponentType.Regular;
+                    adBoundaryPfs.ComponentType = EnumADComponentType.Regular;
                     
                     ADComponentPfs componentPfs = null;
                     if (_mike1DData.ADComponentData != null)
@@ -385,10 +385,10 @@ namespace LANNOLOR.MHydro.Import.FromM11
                         }
                     }
                     // Guid.Empty marks a component that has no matching setup entry.
-                    atPfs.ADComponentID = componentPfs != null ? componentPfs.ObjectID : Guid.Empty;
+                    adBoundaryPfs.ADComponentID = componentPfs != null ? componentPfs.ObjectID : Guid.Empty;
                 }
                 
-                atPfs.ADBoundaryType = EnumADBoundaryType.Transport;
+                adBoundaryPfs.ADBoundaryType = EnumADBoundaryType.Transport;
                 AbstractBoundaryItem item = bsc.Items[0] as AbstractBoundaryItem;
                 // Distributed sources wrap the concentration inside a combined item, so the water
                 // quality part is taken from it.
@@ -403,20 +403,20 @@ namespace LANNOLOR.MHydro.Import.FromM11
                 if (item is BoundaryItemTimeSeries)
                 {
                     BoundaryItemTimeSeries boundaryItemTimeSeries = item as BoundaryItemTimeSeries;
-                    atPfs.ADInputType = EnumTemporalType.TimeSeries;
-                    atPfs.ADScale = boundaryItemTimeSeries.ScaleFactor;
-                    atPfs.ADTS.FilePath = boundaryItemTimeSeries.FilePath.FullFilePath;
-                    atPfs.ADTS.SelectedItems = new int[] { boundaryItemTimeSeries.ItemIndex + 1 };
+                    adBoundaryPfs.ADInputType = EnumTemporalType.TimeSeries;
+                    adBoundaryPfs.ADScale = boundaryItemTimeSeries.ScaleFactor;
+                    adBoundaryPfs.ADTS.FilePath = boundaryItemTimeSeries.FilePath.FullFilePath;
+                    adBoundaryPfs.ADTS.SelectedItems = new int[] { boundaryItemTimeSeries.ItemIndex + 1 };
                 }
                 else if (item is BoundaryItemConstant)
                 {
                     BoundaryItemConstant boundaryItemConstant = item as BoundaryItemConstant;
-                    atPfs.ADInputType = EnumTemporalType.Constant;
-                    atPfs.ADScale = boundaryItemConstant.ScaleFactor;
-                    atPfs.ADConstant = boundaryItemConstant.ConstValue;
+                    adBoundaryPfs.ADInputType = EnumTemporalType.Constant;
+                    adBoundaryPfs.ADScale = boundaryItemConstant.ScaleFactor;
+                    adBoundaryPfs.ADConstant = boundaryItemConstant.ConstValue;
                 }
 
-                pfs.ADBoundaryList.Add(atPfs);
+                pfs.ADBoundaryList.Add(adBoundaryPfs);
             }
         }
         #endregion        

@@ -24,14 +24,14 @@ namespace LANNOLOR.MHydro.Import.FromM11
             bool useQH = false;
             foreach (var bridgeGroup in groupedBridges)
             {
-                Tuple<Guid, double> chainage = bridgeGroup.Key;
+                Tuple<Guid, double> location = bridgeGroup.Key;
                 // The bridge ID comes from the first sub-bridge of the group, so the order of the
                 // input dictionary decides which ID is used.
-                IStructure tmp = bridgeGroup.First();
+                IStructure firstSubBridge = bridgeGroup.First();
 
                 bridge = new BridgePfs(_mhydroRootPfs);
 
-                string id = tmp.ID;
+                string id = firstSubBridge.ID;
                 // An "Opening" suffix is cut off only when it starts within the last ten
                 // characters of the ID. For example, "B1Opening2" has the match at index 2, and 2
                 // >= 10 - 10, so the ID becomes "B1". An "Opening" that appears earlier in a long
@@ -41,22 +41,22 @@ namespace LANNOLOR.MHydro.Import.FromM11
                     id = id.Substring(0, index);
                 bridge.ID = id;
                 bridge.Name = id;
-                bridge.BranchID = chainage.Item1;
-                bridge.Chainage = chainage.Item2;
+                bridge.BranchID = location.Item1;
+                bridge.Chainage = location.Item2;
 
                 // The sub-bridge list is cleared first so that only the imported sub-bridges
                 // remain, even if the new bridge starts with a default entry.
                 bridge.SubBridges.Clear();
 
-                foreach (var innerTmp in bridgeGroup) {
+                foreach (var subBridgeStructure in bridgeGroup) {
                     SubBridgePfs newSubBridge = new SubBridgePfs(_mhydroRootPfs);
-                    newSubBridge.Name = innerTmp.ID;
+                    newSubBridge.Name = subBridgeStructure.ID;
                     bridge.SubBridges.Add(newSubBridge);
 
                     // The cast result is used without a null check, so every grouped structure is
                     // expected to be a BridgeBase. Any other structure would throw a
                     // NullReferenceException below.
-                    var tmpBridge = innerTmp as BridgeBase;
+                    var tmpBridge = subBridgeStructure as BridgeBase;
 
                     useQH = useQH || tmpBridge.UsePreProcessedBridgeTable;
                     var option = newSubBridge.Option;
@@ -150,7 +150,7 @@ namespace LANNOLOR.MHydro.Import.FromM11
                         : EnumSurfaceFlowRatio.Submergence_Degree;
 
 
-                    // we can take opening data from CrossSectinBridgeGeometry
+                    // we can take opening data from CrossSectionBridgeGeometry
                     if (tmpBridge.Method == BridgeType.CulvertOpening || tmpBridge.Method == BridgeType.FHWA ||
                         tmpBridge.Method == BridgeType.Opening)
                     {
@@ -320,27 +320,27 @@ namespace LANNOLOR.MHydro.Import.FromM11
                                             throw new ArgumentOutOfRangeException();
                                     }
 
-                                    var stuff = surfaceFlow.TableGeometry;
-                                    stuff.EmbankmentL = geometry.SlopeLeft;
+                                    var tableGeometry = surfaceFlow.TableGeometry;
+                                    tableGeometry.EmbankmentL = geometry.SlopeLeft;
                                     switch (surfaceFlow.OpeningType) {
                                         case EnumBridgeOpeningType.Bridge:
-                                            MakeBridgeTablePfsTranspose(stuff.BasecoefTableL_II, tmpBridge.BaseCoef, true);
-                                            stuff.AverageDepthL = false;
+                                            MakeBridgeTablePfsTranspose(tableGeometry.BasecoefTableL_II, tmpBridge.BaseCoef, true);
+                                            tableGeometry.AverageDepthL = false;
                                             break;
                                         case EnumBridgeOpeningType.Combined:
-                                            MakeBridgeTablePfsTranspose(stuff.BasecoefTableL_III, tmpBridge.BaseCoef, true);
-                                            stuff.AbutmentL = false;
+                                            MakeBridgeTablePfsTranspose(tableGeometry.BasecoefTableL_III, tmpBridge.BaseCoef, true);
+                                            tableGeometry.AbutmentL = false;
                                             break;
                                         case EnumBridgeOpeningType.Culvert:
-                                            MakeBridgeTablePfsTranspose(stuff.BasecoefTableL_IV, tmpBridge.BaseCoef, true);
-                                            stuff.WingwallsL = false;
+                                            MakeBridgeTablePfsTranspose(tableGeometry.BasecoefTableL_IV, tmpBridge.BaseCoef, true);
+                                            tableGeometry.WingwallsL = false;
                                             break;
                                         default:
                                             throw new ArgumentOutOfRangeException();
                                     }
                                     // BaseCoefL is cleared for every non-None opening type, after
                                     // the type-specific flag.
-                                    stuff.BaseCoefL = false;
+                                    tableGeometry.BaseCoefL = false;
 
                                     if (tmpBridge.IsAsymmetric) {
                                         switch (surfaceFlow.OpeningTypeRight) {
@@ -360,30 +360,27 @@ namespace LANNOLOR.MHydro.Import.FromM11
                                                 throw new ArgumentOutOfRangeException();
                                         }
 
-                                        var opArgs = surfaceFlow.TableGeometry;
-                                        opArgs.EmbankmentR = geometry.SlopeRight;
+                                        tableGeometry.EmbankmentR = geometry.SlopeRight;
                                         switch (surfaceFlow.OpeningTypeRight) {
                                             case EnumBridgeOpeningType.Bridge:
                                                 // The right side takes the second base-coefficient
-                                                // table and clears the right-side flags. Here
-                                                // stuff and opArgs both refer to
-                                                // surfaceFlow.TableGeometry.
-                                                MakeBridgeTablePfsTranspose(stuff.BasecoefTableR_II, tmpBridge.BaseCoef, true, 1);
-                                                stuff.AverageDepthR = false;
+                                                // table and clears the right-side flags.
+                                                MakeBridgeTablePfsTranspose(tableGeometry.BasecoefTableR_II, tmpBridge.BaseCoef, true, 1);
+                                                tableGeometry.AverageDepthR = false;
                                                 break;
                                             case EnumBridgeOpeningType.Combined:
-                                                MakeBridgeTablePfsTranspose(stuff.BasecoefTableR_III, tmpBridge.BaseCoef, true, 1);
-                                                stuff.AbutmentR = false;
+                                                MakeBridgeTablePfsTranspose(tableGeometry.BasecoefTableR_III, tmpBridge.BaseCoef, true, 1);
+                                                tableGeometry.AbutmentR = false;
                                                 break;
                                             case EnumBridgeOpeningType.Culvert:
-                                                MakeBridgeTablePfsTranspose(stuff.BasecoefTableR_IV, tmpBridge.BaseCoef, true, 1);
-                                                stuff.WingwallsR = false;
+                                                MakeBridgeTablePfsTranspose(tableGeometry.BasecoefTableR_IV, tmpBridge.BaseCoef, true, 1);
+                                                tableGeometry.WingwallsR = false;
                                                 break;
                                             default:
                                                 throw new ArgumentOutOfRangeException();
                                         }
 
-                                        opArgs.BaseCoefR = false;
+                                        tableGeometry.BaseCoefR = false;
                                     }
                                 }
                                 break;

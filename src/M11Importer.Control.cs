@@ -489,18 +489,18 @@ namespace LANNOLOR.MHydro.Import.FromM11
                             else if (action.GetType() == typeof(ActionActivate))
                             {
                                 rule.ActionControlType = ActionControlType.ToValue;
-                                var control2 = actionTargetDescription.TargetControl;
+                                var targetControl = actionTargetDescription.TargetControl;
 
                                 // Target names are compared without regard to case. UseQPoint
                                 // switches the control type to QRelation and sets no value type.
                                 // Start is accepted only for pumps.
-                                if (StringComparer.OrdinalIgnoreCase.Equals(control2, "Open"))
+                                if (StringComparer.OrdinalIgnoreCase.Equals(targetControl, "Open"))
                                     rule.ActionValueType = ActionValueType.Open;
-                                else if (string.Equals(control2, "Close", StringComparison.OrdinalIgnoreCase))
+                                else if (string.Equals(targetControl, "Close", StringComparison.OrdinalIgnoreCase))
                                     rule.ActionValueType = ActionValueType.Close;
-                                else if (string.Equals(control2, "UseQPoint", StringComparison.OrdinalIgnoreCase)) // gate
+                                else if (string.Equals(targetControl, "UseQPoint", StringComparison.OrdinalIgnoreCase)) // gate
                                     rule.ActionControlType = ActionControlType.QRelation;
-                                else if (controlRule.Type == ControlType.Pump && string.Equals(control2, "Start", StringComparison.OrdinalIgnoreCase))
+                                else if (controlRule.Type == ControlType.Pump && string.Equals(targetControl, "Start", StringComparison.OrdinalIgnoreCase))
                                     rule.ActionControlType = ActionControlType.PumpOn;
                                 else
                                     throw new Exception("Unexpected activate action type for control structures");

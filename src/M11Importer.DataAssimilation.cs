@@ -16,7 +16,7 @@ namespace LANNOLOR.MHydro.Import.FromM11
 		/// looks up its forecast equation by name, and standard deviations are added before
 		/// boundaries, because each perturbation looks up its deviation by name.
 		/// </summary>
-		void _ImportDataAssimation(Diagnostics daDiagnostics)
+		void _ImportDataAssimilation(Diagnostics daDiagnostics)
 		{
 			if (!_mike1DData.UseDA)
 			{
@@ -142,16 +142,16 @@ namespace LANNOLOR.MHydro.Import.FromM11
 
 			for (int i = 0; i < daData.Measurements.Count; i++)
 			{
-				Measurement measureMent = daData.Measurements[i];
+				Measurement measurement = daData.Measurements[i];
 				DAUpdateParameterPfs pPara = new DAUpdateParameterPfs(_mhydroRootPfs) {
-					Name = measureMent.ItemName,
-					Chainage = measureMent.Location.Chainage,
+					Name = measurement.ItemName,
+					Chainage = measurement.Location.Chainage,
 
 				};
 				var selBranch = _mhydroRootPfs.BranchList.Find(delegate(BranchPfs v)
 				{
-				    return String.Compare(v.Name, measureMent.Location.ID, true) == 0
-				           && v.ChainageMgr.IsValidChainage(measureMent.Location.Chainage);
+				    return String.Compare(v.Name, measurement.Location.ID, true) == 0
+				           && v.ChainageMgr.IsValidChainage(measurement.Location.Chainage);
 				});
 				// Branches are matched case-insensitively by name, and only where the chainage is
 				// valid on that branch. If no branch matches, the id is Guid.Empty, and the shape
@@ -162,23 +162,23 @@ namespace LANNOLOR.MHydro.Import.FromM11
 				    pPara.ReCalculateShape();
 				}
 
-				if (measureMent.FileName != null)
+				if (measurement.FileName != null)
 				{
-					pPara.TSFile = new LannolorSeDfsSelection(measureMent.FileName.FullFilePath,
-														new[] { measureMent.ItemNumber }, _mhydroRootPfs);
+					pPara.TSFile = new LannolorSeDfsSelection(measurement.FileName.FullFilePath,
+														new[] { measurement.ItemNumber }, _mhydroRootPfs);
 				}
 
-				pPara.Distribution = (EnumDADistributionType)measureMent.GainMethod;
-				pPara.Amplitude = measureMent.Amplitude;
+				pPara.Distribution = (EnumDADistributionType)measurement.GainMethod;
+				pPara.Amplitude = measurement.Amplitude;
 				// The reach limits are the measurement chainage plus or minus the given distances.
 				// For example, a chainage of 1000 with 200 downstream and 150 upstream gives 1200
 				// and 850.
-				pPara.DSchainage = measureMent.Location.Chainage + measureMent.DownstreamDistance;
-				pPara.USchainage = measureMent.Location.Chainage - measureMent.UpstreamDistance;
+				pPara.DSchainage = measurement.Location.Chainage + measurement.DownstreamDistance;
+				pPara.USchainage = measurement.Location.Chainage - measurement.UpstreamDistance;
 
-				pPara.SoftStart = measureMent.TimeStepCount;
-				pPara.ConnectedBranches = !measureMent.LimitObservationToReach;
-				switch (measureMent.Type)
+				pPara.SoftStart = measurement.TimeStepCount;
+				pPara.ConnectedBranches = !measurement.LimitObservationToReach;
+				switch (measurement.Type)
 				{
 					case 0:
 						pPara.UpdatedItem = EnumDAUpdatedItem.Discharge;
@@ -191,24 +191,24 @@ namespace LANNOLOR.MHydro.Import.FromM11
 					case 4:
 					case 5:
 						pPara.UpdatedItem = EnumDAUpdatedItem.Generic;
-						var foundC = _mhydroRootPfs.ADComponentList.FindByName(measureMent.ComponentId);
+						var foundC = _mhydroRootPfs.ADComponentList.FindByName(measurement.ComponentId);
 						pPara.Component = (foundC.Length > 0) ? foundC[0].ObjectID : Guid.Empty;
 						break;
 				}
 
-				pPara.ErrorForecast = !(measureMent.ApplyErrorForecast == 0);
-				var foundM = _mhydroRootPfs.DAEquationList.FindByName(measureMent.ForecastModel);
+				pPara.ErrorForecast = measurement.ApplyErrorForecast != 0;
+				var foundM = _mhydroRootPfs.DAEquationList.FindByName(measurement.ForecastModel);
 				// The forecast model is matched against the names of the equations imported in the
 				// loop above. An unknown or empty name gives Guid.Empty.
 				pPara.ForecastEquation = foundM.Length == 0 ? Guid.Empty : foundM[0].ObjectID; //must be set equal to error equation name
-				pPara.DeviationValue = measureMent.DeviationValue;
-				if (measureMent.StdFileName != null)
+				pPara.DeviationValue = measurement.DeviationValue;
+				if (measurement.StdFileName != null)
 				{
-					pPara.DevTSFile = new LannolorSeDfsSelection(measureMent.StdFileName.FullFilePath,
-															new[] { measureMent.StdItemNumber });
+					pPara.DevTSFile = new LannolorSeDfsSelection(measurement.StdFileName.FullFilePath,
+															new[] { measurement.StdItemNumber });
 				}
 
-				switch (measureMent.DeviationType)
+				switch (measurement.DeviationType)
 				{
 					case 0:
 						pPara.DeviationType = EnumDADeviationType.Absolute;
@@ -216,7 +216,7 @@ namespace LANNOLOR.MHydro.Import.FromM11
 						{
 							// For generic (component) items, an absolute deviation is multiplied
 							// by 1e6. For example, 0.002 becomes 2000.
-							pPara.DeviationValue = measureMent.DeviationValue * 1e6;
+							pPara.DeviationValue = measurement.DeviationValue * 1e6;
 						}
 						break;
 					case 1:
@@ -231,15 +231,15 @@ namespace LANNOLOR.MHydro.Import.FromM11
 						pPara.DeviationType = EnumDADeviationType.EstimatedFromPerturbation;
 						break;
 				}
-				pPara.UseLowerBoundary = measureMent.UseLowerBoundary == 0 ? false : true;
+				pPara.UseLowerBoundary = measurement.UseLowerBoundary != 0;
 				if (pPara.UseLowerBoundary)
 				{
-					pPara.LowerBoundary = measureMent.LowerBoundary;
+					pPara.LowerBoundary = measurement.LowerBoundary;
 				}
-				pPara.UseUpperBoundary = measureMent.UseUpperBoundary == 0 ? false : true;
+				pPara.UseUpperBoundary = measurement.UseUpperBoundary != 0;
 				if (pPara.UseUpperBoundary)
 				{
-					pPara.UpperBoundary = measureMent.UpperBoundary;
+					pPara.UpperBoundary = measurement.UpperBoundary;
 				}
 
 				_mhydroRootPfs.DAUpdateParameterList.Add(pPara);
@@ -315,7 +315,7 @@ namespace LANNOLOR.MHydro.Import.FromM11
 					string boundName;
 					if (!DABoundaryIDToName.TryGetValue(boundary.Id, out boundName))
 					{
-						/* Data assimilition uses the boundary id, where MIKE 1D uses the name
+						/* Data assimilation uses the boundary id, where MIKE 1D uses the name
 						 * this is the fix in case the names are missing
 						 */
 						// Lateral inflow boundaries may be keyed by id plus component id. When that
@@ -411,8 +411,8 @@ namespace LANNOLOR.MHydro.Import.FromM11
 						break;
 				}
 
-				string StdDevName = boundary.StdDevId;
-				idx = _mhydroRootPfs.DAStandardDeviationList.FindIndex(item => item.Name == StdDevName);
+				string stdDevName = boundary.StdDevId;
+				idx = _mhydroRootPfs.DAStandardDeviationList.FindIndex(item => item.Name == stdDevName);
 				if (idx >= 0)
 				{
 					pertParam.StdDev = _mhydroRootPfs.DAStandardDeviationList[idx].ObjectID;

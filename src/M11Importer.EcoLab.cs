@@ -23,30 +23,30 @@ namespace LANNOLOR.MHydro.Import.FromM11
         /// </summary>
         public bool Import_EcoLabFile(string strEcoLab, out string message)
         {
-            LANNOLOR.Mike1D.Generic.Diagnostics a1Diagnostics = new Diagnostics();
+            Diagnostics diagnostics = new Diagnostics();
             try
             {
-                var conn1 = new Connection
+                var connection = new Connection
                 {
                     BridgeName = "ecolab11",
                     FilePath = new FilePath(strEcoLab)
                 };
 
-                _mike1DData.EcoLabData = new LANNOLOR.Mike1D.EcoLabDataAccess.EcoLabData { Connection = conn1 };
-                _mike1DData.ADComponentData = new LANNOLOR.Mike1D.ADDataAccess.ADComponentData();                 
-                var ecoLab11Bridge = new EcoLab11Bridge(_mike1DData.EcoLabData,_mike1DData.ADComponentData) { FilePath = conn1.FilePath };
-                ecoLab11Bridge.Open(a1Diagnostics);
+                _mike1DData.EcoLabData = new EcoLabData { Connection = connection };
+                _mike1DData.ADComponentData = new ADComponentData();                 
+                var ecoLab11Bridge = new EcoLab11Bridge(_mike1DData.EcoLabData,_mike1DData.ADComponentData) { FilePath = connection.FilePath };
+                ecoLab11Bridge.Open(diagnostics);
                 // Cleared after Open, so messages gathered while opening the file are dropped from
                 // this list before the data is mapped.
                 _diagnosticMessageList.Clear();
 
                 _mhydroRootPfs.WQRiver.WQRiverData.DisableProcesses = ecoLab11Bridge.DisableEcoLab;
                 
-                Import_EcoLabData(a1Diagnostics);
+                Import_EcoLabData(diagnostics);
 
                 // Issues are written after mapping so that problems raised in both opening and
                 // mapping end up in the returned message.
-                _diagnosticHandler.WriteAllIssuesRecursive(a1Diagnostics);
+                _diagnosticHandler.WriteAllIssuesRecursive(diagnostics);
                 _diagnosticHandler.WriteSkippedMessagesSummary();
                 message = _GetDiagnosticsAsString();
             }
@@ -103,32 +103,31 @@ namespace LANNOLOR.MHydro.Import.FromM11
 
             foreach (var wqVar in ecoModel.Components)
             {
-                var wqVar1 = wqVar;
                 // Each component is matched to the template by its id; components with no match in
                 // the template are skipped silently, with no diagnostic.
-                var newWqVar = wqVariableList.Find(o => o.EcoLabVariable == wqVar1.EcoLabId);
+                var newWqVar = wqVariableList.Find(o => o.EcoLabVariable == wqVar.EcoLabId);
                 if (newWqVar == null)
                     continue;
 
-                WQRiverParam newWqVar1 = new WQRiverParam();
-                newWqVar1.Name = newWqVar.Name;
-                newWqVar1.Description = newWqVar.Description;
-                newWqVar1.Unit = newWqVar.Unit;
-                newWqVar1.FixedValue = newWqVar.DefaultValue;
-                newWqVar1.MinValue = newWqVar.MinValue;
-                newWqVar1.MaxValue = newWqVar.MaxValue;
+                WQRiverParam newWqParam = new WQRiverParam();
+                newWqParam.Name = newWqVar.Name;
+                newWqParam.Description = newWqVar.Description;
+                newWqParam.Unit = newWqVar.Unit;
+                newWqParam.FixedValue = newWqVar.DefaultValue;
+                newWqParam.MinValue = newWqVar.MinValue;
+                newWqParam.MaxValue = newWqVar.MaxValue;
                 // Imported values are taken as given, so the scaling factor is always 1.
-                newWqVar1.Factor = 1.0d;
+                newWqParam.Factor = 1.0d;
                 // Only the ADVECTION_DISPERSION transport keyword, ignoring case, makes the
                 // variable transported; any other value means not transported.
-                newWqVar1.Transport = string.Equals(newWqVar.Transport, "ADVECTION_DISPERSION", StringComparison.InvariantCultureIgnoreCase);
-                newWqVar1.StateVariableType = newWqVar.StateVariableType;
-                newWqVar1.ID = wqVar.EcoLabId;
+                newWqParam.Transport = string.Equals(newWqVar.Transport, "ADVECTION_DISPERSION", StringComparison.InvariantCultureIgnoreCase);
+                newWqParam.StateVariableType = newWqVar.StateVariableType;
+                newWqParam.ID = wqVar.EcoLabId;
 
-                wqRivermodel.InitStateVarGlobalList.Add(newWqVar1);
+                wqRivermodel.InitStateVarGlobalList.Add(newWqParam);
 
                 // AD Initial Values
-                var adComponent = _mike1DData.ADComponentData.Components.Find(a => a.Id == newWqVar1.Description);
+                var adComponent = _mike1DData.ADComponentData.Components.Find(a => a.Id == newWqParam.Description);
                 if (adComponent != null)
                 {
                     foreach (var reach in adComponent.InitialValues.ReachData)
@@ -156,27 +155,26 @@ namespace LANNOLOR.MHydro.Import.FromM11
 
             foreach (var con in ecoModel.Constants)
             {
-                var wqVar1 = con;
-                var newWqVar = wqVariableList.Find(o => o.EcoLabVariable == wqVar1.EcoLabId);
+                var newWqVar = wqVariableList.Find(o => o.EcoLabVariable == con.EcoLabId);
                 if (newWqVar == null)
                     continue;
 
-                WQRiverConstantParam newWqVar1 = new WQRiverConstantParam();
-                newWqVar1.Name = newWqVar.Name;
-                newWqVar1.Description = newWqVar.Description;
-                newWqVar1.Unit = newWqVar.Unit;
-                newWqVar1.FixedValue = newWqVar.DefaultValue;
-                newWqVar1.MinValue = newWqVar.MinValue;
-                newWqVar1.MaxValue = newWqVar.MaxValue;
-                newWqVar1.Factor = 1.0d;
-                newWqVar1.ID = con.EcoLabId;
-                newWqVar1.BuildInID = con.BuildInId;
-                newWqVar1.UserSpecified = con.UserSpecified;
-                newWqVar1.Global = con.IsGlobal;
+                WQRiverConstantParam newWqParam = new WQRiverConstantParam();
+                newWqParam.Name = newWqVar.Name;
+                newWqParam.Description = newWqVar.Description;
+                newWqParam.Unit = newWqVar.Unit;
+                newWqParam.FixedValue = newWqVar.DefaultValue;
+                newWqParam.MinValue = newWqVar.MinValue;
+                newWqParam.MaxValue = newWqVar.MaxValue;
+                newWqParam.Factor = 1.0d;
+                newWqParam.ID = con.EcoLabId;
+                newWqParam.BuildInID = con.BuildInId;
+                newWqParam.UserSpecified = con.UserSpecified;
+                newWqParam.Global = con.IsGlobal;
                 // The interpolation flag applies to the whole constant, not to each local value.
-                newWqVar1.Interpolate = con.Values.CanInterpolate;
+                newWqParam.Interpolate = con.Values.CanInterpolate;
 
-                wqRivermodel.ConstantGlobalList.Add(newWqVar1);
+                wqRivermodel.ConstantGlobalList.Add(newWqParam);
 
                 // Local values are added for every reach even when the constant is marked global.
                 foreach (var reach in con.Values.ReachData)
@@ -201,95 +199,91 @@ namespace LANNOLOR.MHydro.Import.FromM11
 
             foreach (var force in ecoModel.Forcings)
             {
-                var wqVar1 = force;
-                var newWqVar = wqVariableList.Find(o => o.EcoLabVariable == wqVar1.EcoLabId);
+                var newWqVar = wqVariableList.Find(o => o.EcoLabVariable == force.EcoLabId);
                 if (newWqVar == null)
                     continue;
 
-                WQRiverForcingParam newWqVar1 = new WQRiverForcingParam();
-                newWqVar1.Name = newWqVar.Name;
-                newWqVar1.Description = newWqVar.Description;
-                newWqVar1.Unit = newWqVar.Unit;
-                newWqVar1.MinValue = newWqVar.MinValue;
-                newWqVar1.MaxValue = newWqVar.MaxValue;
-                newWqVar1.Factor = 1.0d;
+                WQRiverForcingParam newWqParam = new WQRiverForcingParam();
+                newWqParam.Name = newWqVar.Name;
+                newWqParam.Description = newWqVar.Description;
+                newWqParam.Unit = newWqVar.Unit;
+                newWqParam.MinValue = newWqVar.MinValue;
+                newWqParam.MaxValue = newWqVar.MaxValue;
+                newWqParam.Factor = 1.0d;
                 // The constant value is kept even for time-series forcings, so switching the type
                 // back to constant later still has a value.
-                newWqVar1.FixedValue = wqVar1.ConstantValue;
+                newWqParam.FixedValue = force.ConstantValue;
 
                 // Any other time type leaves ParamType at its default.
-                if (wqVar1.Timetype == EcoLabForcing.TimeTypes.Timeseries)
-                    newWqVar1.ParamType = WQParam.EnumParamType.Dfs0TimeSeries;
-                else if (wqVar1.Timetype == EcoLabForcing.TimeTypes.Constant)
-                    newWqVar1.ParamType = WQParam.EnumParamType.Constant;
+                if (force.Timetype == EcoLabForcing.TimeTypes.Timeseries)
+                    newWqParam.ParamType = WQParam.EnumParamType.Dfs0TimeSeries;
+                else if (force.Timetype == EcoLabForcing.TimeTypes.Constant)
+                    newWqParam.ParamType = WQParam.EnumParamType.Constant;
 
                 // The data file path is set only when a file name is given, but the item number is
                 // always copied.
-                if (!string.IsNullOrEmpty(wqVar1.TsFileName.FileName))
+                if (!string.IsNullOrEmpty(force.TsFileName.FileName))
                 {
-                    newWqVar1.DataFile = wqVar1.TsFileName.FullFilePath;
+                    newWqParam.DataFile = force.TsFileName.FullFilePath;
                 }
-                newWqVar1.DataFileItemNo = wqVar1.TsItemNumber;
+                newWqParam.DataFileItemNo = force.TsItemNumber;
 
-                newWqVar1.ID = wqVar1.EcoLabId;
-                newWqVar1.BuildInID = wqVar1.BuildInId;
-                newWqVar1.UserSpecified = wqVar1.UserSpecified;
-                newWqVar1.Global = wqVar1.IsGlobal;
+                newWqParam.ID = force.EcoLabId;
+                newWqParam.BuildInID = force.BuildInId;
+                newWqParam.UserSpecified = force.UserSpecified;
+                newWqParam.Global = force.IsGlobal;
 
-                wqRivermodel.ForcingGlobalList.Add(newWqVar1);
+                wqRivermodel.ForcingGlobalList.Add(newWqParam);
             }
 
             foreach (var wqVar in ecoModel.OutputAuxiliary)
             {
-                var wqVar1 = wqVar;
-                var newWqVar = wqVariableList.Find(o => o.EcoLabVariable == wqVar1.EcoLabId);
+                var newWqVar = wqVariableList.Find(o => o.EcoLabVariable == wqVar.EcoLabId);
                 // Auxiliary and process outputs are imported only when the template marks the
                 // variable as an output; derived outputs below skip that check.
                 if (newWqVar == null || !newWqVar.Output)
                     continue;
 
-                WQRiverOutput newWqVar1 = new WQRiverOutput();
-                newWqVar1.Name = newWqVar.Name;
-                newWqVar1.Description = newWqVar.Description;
-                newWqVar1.Unit = newWqVar.Unit;
-                newWqVar1.Selected = wqVar.Select;
-                newWqVar1.ID = wqVar.EcoLabId;
+                WQRiverOutput newWqOutput = new WQRiverOutput();
+                newWqOutput.Name = newWqVar.Name;
+                newWqOutput.Description = newWqVar.Description;
+                newWqOutput.Unit = newWqVar.Unit;
+                newWqOutput.Selected = wqVar.Select;
+                newWqOutput.ID = wqVar.EcoLabId;
 
-                wqRivermodel.OutputAuxiliary.Add(newWqVar1);
+                wqRivermodel.OutputAuxiliary.Add(newWqOutput);
             }
 
             foreach (var wqVar in ecoModel.OutputProcesses)
             {
-                var wqVar1 = wqVar;
-                var newWqVar = wqVariableList.Find(o => o.EcoLabVariable == wqVar1.EcoLabId);
+                var newWqVar = wqVariableList.Find(o => o.EcoLabVariable == wqVar.EcoLabId);
                 if (newWqVar == null || !newWqVar.Output)
                     continue;
 
-                WQRiverOutput newWqVar1 = new WQRiverOutput();
-                newWqVar1.Name = newWqVar.Name;
-                newWqVar1.Description = newWqVar.Description;
-                newWqVar1.Unit = newWqVar.Unit;
-                newWqVar1.Selected = wqVar.Select;
-                newWqVar1.ID = wqVar.EcoLabId;
+                WQRiverOutput newWqOutput = new WQRiverOutput();
+                newWqOutput.Name = newWqVar.Name;
+                newWqOutput.Description = newWqVar.Description;
+                newWqOutput.Unit = newWqVar.Unit;
+                newWqOutput.Selected = wqVar.Select;
+                newWqOutput.ID = wqVar.EcoLabId;
 
-                wqRivermodel.OutputProcesses.Add(newWqVar1);
+                wqRivermodel.OutputProcesses.Add(newWqOutput);
             }
 
             foreach (var wqVar in ecoModel.OutputDerived)
             {
-                var wqVar1 = wqVar;
-                var newWqVar = wqVariableList.Find(o => o.EcoLabVariable == wqVar1.EcoLabId);
+                var newWqVar = wqVariableList.Find(o => o.EcoLabVariable == wqVar.EcoLabId);
                 if (newWqVar == null)
                     continue;
 
-                WQRiverOutput newWqVar1 = new WQRiverOutput();
-                newWqVar1.Name = newWqVar.Name;
-                newWqVar1.Description = newWqVar.Description;
-                newWqVar1.Unit = newWqVar.Unit;
-                newWqVar1.Selected = wqVar.Select;
-                newWqVar1.ID = wqVar.EcoLabId;
+                WQRiverOutput newWqOutput = new WQRiverOutput();
+                newWqOutput.Name = newWqVar.Name;
+                newWqOutput.Description = newWqVar.Description;
+                newWqOutput.Unit = newWqVar.Unit;
+                newWqOutput.Selected = wqVar.Select;
+                newWqOutput.ID = wqVar.EcoLabId;
 
-                wqRivermodel.OutputDerived.Add(newWqVar1);
+                wqRivermodel.OutputDerived.Add(newWqOutput);
             }
 
             // The model is added only after all of its lists are filled.

@@ -201,7 +201,7 @@ namespace LANNOLOR.MHydro.Import.FromM11
             dam.CrestLength = damBreak.CrestWidth;
             // The limit section applies exactly when a limit cross-section location exists. The
             // four limit fields below are copied only in that case.
-            dam.ApplyLimitSection = !(damBreak.LimitCrossSectionLocation == null);
+            dam.ApplyLimitSection = damBreak.LimitCrossSectionLocation != null;
 
             if (damBreak.LimitCrossSectionLocation != null)
             {

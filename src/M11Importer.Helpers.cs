@@ -42,10 +42,9 @@ namespace LANNOLOR.MHydro.Import.FromM11
             mHydroPIDParameter.A3 = actionPID.WeightTimeStep3;
             mHydroPIDParameter.K = actionPID.ProportionalityFactor;
 
-            PIDParameterPfs pidparameterPfs = mHydroPIDParameter;
             //add pid to rule
-            rulePfs.PIDObjectID = pidparameterPfs.ObjectID;
-            _mhydroRootPfs.Control.PIDParameterList.Add(pidparameterPfs);
+            rulePfs.PIDObjectID = mHydroPIDParameter.ObjectID;
+            _mhydroRootPfs.Control.PIDParameterList.Add(mHydroPIDParameter);
 
             //set pid settings
 
@@ -231,8 +230,7 @@ namespace LANNOLOR.MHydro.Import.FromM11
 
         private static string Conversions(string expr, ControlData controlData)
         {
-            string modExpr = ExpressionTimeSeriesFileAsArgument(expr, controlData);
-            return modExpr;
+            return ExpressionTimeSeriesFileAsArgument(expr, controlData);
         }
 
         /// <summary>
@@ -318,7 +316,7 @@ namespace LANNOLOR.MHydro.Import.FromM11
         }
 
         /// <summary>
-        /// Gets the end conncetion data for the reach(downstream conncetion)
+        /// Gets the end connection data for the reach(downstream connection)
         /// </summary>
         /// <param name="reach">reach</param>
         /// <param name="connId">The id for the end connection found in this function</param>
@@ -471,7 +469,7 @@ namespace LANNOLOR.MHydro.Import.FromM11
                     continue;
 
                 // Suppose that a culvert is attached to a reach which is then connected to the main network with a
-                // jalternativ branch connection
+                // alternative branch connection
                 // In this case we might have a reach LOCATED on a branch not containing the structure. To handle this
                 // we locate the branch beginning at the start of the reach corresponding to the of a match in the branch
                 // ID. 
@@ -689,7 +687,7 @@ namespace LANNOLOR.MHydro.Import.FromM11
 
             DataAssimilationBridge bridge = new DataAssimilationBridge(_mike1DData.DataAssimilationData, _mike1DData.BoundaryData, _mike1DData.ADComponentData, _mike1DData.Network.CatchmentConnections) { FilePath = new FilePath(filePath) };
             bridge.Open(diagnostics);
-            _ImportDataAssimation(diagnostics);
+            _ImportDataAssimilation(diagnostics);
 
             // The message holds this file's diagnostics, and errors among them make the import fail.
             _diagnosticMessageList.Clear();

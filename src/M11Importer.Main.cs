@@ -37,8 +37,8 @@ namespace LANNOLOR.MHydro.Import.FromM11
                     downCaseReachNames.Add(branch.Name.ToLower(), branch.Name);
             }
 
-            var mike1Ddatadata = _mike1DData.ADComponentData;
-            foreach (ADComponent comp in mike1Ddatadata.Components)
+            var adComponentData = _mike1DData.ADComponentData;
+            foreach (ADComponent comp in adComponentData.Components)
             {
                 var pfsComponent = new ADComponentPfs(_mhydroRootPfs);
                 pfsComponent.Name = comp.Id;
@@ -79,15 +79,14 @@ namespace LANNOLOR.MHydro.Import.FromM11
                     {
                         foreach (double chainage in set.Chainages)
                         {
-                            var findChainage = (double) chainage;
                             double foundValue = 0;
                             // Only chainages for which the data set returns a value are copied. A
                             // chainage that yields no value is skipped without a warning.
-                            if (set.GetValue(findChainage, out foundValue))
+                            if (set.GetValue(chainage, out foundValue))
                             {
                                 var pfsDecay = new ADDecayPfs(_mhydroRootPfs);
                                 pfsDecay.BranchName = branchName;
-                                pfsDecay.Chainage = findChainage;
+                                pfsDecay.Chainage = chainage;
                                 pfsDecay.ComponentID = pfsComponent.ObjectID;
                                 // Same per-second to per-hour scaling as the global decay value:
                                 // 2e-5 1/s is stored as 0.072 1/h.
@@ -127,13 +126,12 @@ namespace LANNOLOR.MHydro.Import.FromM11
                     {
                         foreach (double chainage in set.Chainages)
                         {
-                            var findChainage = (double) chainage;
                             double foundValue = 0;
-                            if (set.GetValue(findChainage, out foundValue))
+                            if (set.GetValue(chainage, out foundValue))
                             {
                                 var pfsInitValue = new ADInitialConditionPfs(_mhydroRootPfs);
                                 pfsInitValue.BranchName = branchName;
-                                pfsInitValue.Chainage = findChainage;
+                                pfsInitValue.Chainage = chainage;
                                 pfsInitValue.ComponentID = pfsComponent.ObjectID;
                                 pfsInitValue.InitValue = foundValue;
                                 _mhydroRootPfs.ADInitialConditionList.Add(pfsInitValue);
@@ -145,15 +143,15 @@ namespace LANNOLOR.MHydro.Import.FromM11
 
             // Without a global value, the global dispersion fields keep whatever the target
             // already held, and only the per-branch entries below are added.
-            if (mike1Ddatadata.DispersionParameters.HasGlobalValue)
+            if (adComponentData.DispersionParameters.HasGlobalValue)
             {
-                _mhydroRootPfs.ADDispersionList.DispersionFactor = mike1Ddatadata.DispersionParameters.GlobalValue.Factor;
-                _mhydroRootPfs.ADDispersionList.Exp = mike1Ddatadata.DispersionParameters.GlobalValue.Exponent;
-                _mhydroRootPfs.ADDispersionList.MinDispCoef = mike1Ddatadata.DispersionParameters.GlobalValue.MinimumCoefficient;
-                _mhydroRootPfs.ADDispersionList.MaxDispCoef = mike1Ddatadata.DispersionParameters.GlobalValue.MaximumCoefficient;
+                _mhydroRootPfs.ADDispersionList.DispersionFactor = adComponentData.DispersionParameters.GlobalValue.Factor;
+                _mhydroRootPfs.ADDispersionList.Exp = adComponentData.DispersionParameters.GlobalValue.Exponent;
+                _mhydroRootPfs.ADDispersionList.MinDispCoef = adComponentData.DispersionParameters.GlobalValue.MinimumCoefficient;
+                _mhydroRootPfs.ADDispersionList.MaxDispCoef = adComponentData.DispersionParameters.GlobalValue.MaximumCoefficient;
             }
 
-            foreach (NetworkReachDataSet<ADDispersionParameters> set in mike1Ddatadata.DispersionParameters.ReachData)
+            foreach (NetworkReachDataSet<ADDispersionParameters> set in adComponentData.DispersionParameters.ReachData)
             {
                 string branchName;
                 // Unmatched reaches lose their dispersion data; a warning is written only when
@@ -167,15 +165,14 @@ namespace LANNOLOR.MHydro.Import.FromM11
                 {
                     foreach (double chainage in set.Chainages)
                     {
-                        var findChainage = (double) chainage;
                         ADDispersionParameters foundValue = null;
                         // foundValue is dereferenced below, so this relies on GetValue returning a
                         // non-null parameter object whenever it reports success.
-                        if (set.GetValue(findChainage, out foundValue))
+                        if (set.GetValue(chainage, out foundValue))
                         {
                             var pfsDispersion = new ADDispersionPfs(_mhydroRootPfs);
                             pfsDispersion.BranchName = branchName;
-                            pfsDispersion.Chainage = findChainage;
+                            pfsDispersion.Chainage = chainage;
                             pfsDispersion.DispFactor = foundValue.Factor;
                             pfsDispersion.Exp = foundValue.Exponent;
                             pfsDispersion.MinDispCoef = foundValue.MinimumCoefficient;
@@ -186,16 +183,16 @@ namespace LANNOLOR.MHydro.Import.FromM11
                 }
             }
 
-            _mhydroRootPfs.ADAdditionalResults.TotalMassNo = mike1Ddatadata.AdditionalOutput.MassTotal;
-            _mhydroRootPfs.ADAdditionalResults.GridMassNo = mike1Ddatadata.AdditionalOutput.Mass;
-            _mhydroRootPfs.ADAdditionalResults.TotalMassErrNo = mike1Ddatadata.AdditionalOutput.MassBalanceTotal;
-            _mhydroRootPfs.ADAdditionalResults.TotalAccMassErrNo = mike1Ddatadata.AdditionalOutput.MassBalanceTotalAccumulated;
-            _mhydroRootPfs.ADAdditionalResults.GridMassErrNo = mike1Ddatadata.AdditionalOutput.MassBalance;
-            _mhydroRootPfs.ADAdditionalResults.GridAccMassErrNo = mike1Ddatadata.AdditionalOutput.MassBalanceAccumulated;
-            _mhydroRootPfs.ADAdditionalResults.TotalOrderDecay = mike1Ddatadata.AdditionalOutput.DecayTotal;
-            _mhydroRootPfs.ADAdditionalResults.TotalAccOrderDecNo = mike1Ddatadata.AdditionalOutput.DecayTotalAccumulated;
-            _mhydroRootPfs.ADAdditionalResults.GridOrderDecay = mike1Ddatadata.AdditionalOutput.Decay;
-            _mhydroRootPfs.ADAdditionalResults.GridAccOrderDecNo = mike1Ddatadata.AdditionalOutput.DecayAccumulated;
+            _mhydroRootPfs.ADAdditionalResults.TotalMassNo = adComponentData.AdditionalOutput.MassTotal;
+            _mhydroRootPfs.ADAdditionalResults.GridMassNo = adComponentData.AdditionalOutput.Mass;
+            _mhydroRootPfs.ADAdditionalResults.TotalMassErrNo = adComponentData.AdditionalOutput.MassBalanceTotal;
+            _mhydroRootPfs.ADAdditionalResults.TotalAccMassErrNo = adComponentData.AdditionalOutput.MassBalanceTotalAccumulated;
+            _mhydroRootPfs.ADAdditionalResults.GridMassErrNo = adComponentData.AdditionalOutput.MassBalance;
+            _mhydroRootPfs.ADAdditionalResults.GridAccMassErrNo = adComponentData.AdditionalOutput.MassBalanceAccumulated;
+            _mhydroRootPfs.ADAdditionalResults.TotalOrderDecay = adComponentData.AdditionalOutput.DecayTotal;
+            _mhydroRootPfs.ADAdditionalResults.TotalAccOrderDecNo = adComponentData.AdditionalOutput.DecayTotalAccumulated;
+            _mhydroRootPfs.ADAdditionalResults.GridOrderDecay = adComponentData.AdditionalOutput.Decay;
+            _mhydroRootPfs.ADAdditionalResults.GridAccOrderDecNo = adComponentData.AdditionalOutput.DecayAccumulated;
         }
 
         /// <summary>

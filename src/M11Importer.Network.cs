@@ -7,7 +7,6 @@ using Mike1DNet = LANNOLOR.Mike1D.NetworkDataAccess;
 using Mike1DGeneric = LANNOLOR.Mike1D.Generic;
 using Mike1DStruct = LANNOLOR.Mike1D.StructureModule;
 using MikeM11 = LANNOLOR.Mike1D.M11Bridge;
-using Mike1DData = LANNOLOR.Mike1D.Mike1DDataAccess;
 using Mike1DHDPara = LANNOLOR.Mike1D.HDParameterDataAccess;
 using Mike1DSpatial = LANNOLOR.Mike1D.Generic.Spatial.Geometry;
 using LANNOLOR.MHydro.Import.FromM11.Properties;
@@ -50,18 +49,18 @@ namespace LANNOLOR.MHydro.Import.FromM11
                 }
                 BranchPfs branch = new BranchPfs(ls, _mhydroRootPfs);
 
-                // vecticeCount is the vertex index into ls, so it must advance for every point,
+                // vertexIndex is the index of the point's vertex in ls, so it must advance for every point,
                 // fixed or not, to stay aligned with the vertices added above.
-                int vecticeCount = 0;
+                int vertexIndex = 0;
                 foreach (var p in points)
                 {                    
                     // The cast with "as" yields null for a coordinate that is not a DigiPoint, and
                     // the next line would then throw.
                     Mike1DNet.DigiPoint digipoint = p as Mike1DNet.DigiPoint;
                     if(digipoint.FixedChainage)
-                    { branch.UDCList.Add(new UserDefinedChainageVertexPfs(_mhydroRootPfs, branch.ObjectID, vecticeCount, digipoint.M)); }
+                    { branch.UDCList.Add(new UserDefinedChainageVertexPfs(_mhydroRootPfs, branch.ObjectID, vertexIndex, digipoint.M)); }
 
-                    vecticeCount++;
+                    vertexIndex++;
                 }
 
                 // User-defined chainages are committed before Name is set and before GridSpace or
@@ -192,10 +191,10 @@ namespace LANNOLOR.MHydro.Import.FromM11
                 River1DStructureCategory structCategory = FindStructureCategory(structure);
                 switch (structCategory)
                 {
-                    case (River1DStructureCategory.WeirCategory):
+                    case River1DStructureCategory.WeirCategory:
                         resultStruct = ImportWeirStructure(structure, rdata, network.Reaches);
                         break;
-                    case (River1DStructureCategory.CulvertCategory):
+                    case River1DStructureCategory.CulvertCategory:
                         // Culverts that serve as link channels were already imported with their
                         // structure reach above, so they are skipped to avoid a second copy.
                         if (ImportUtil.IsLinkChannelCulvert(structure, network.Reaches))
@@ -203,25 +202,25 @@ namespace LANNOLOR.MHydro.Import.FromM11
 
                         resultStruct = ImportCulvertStructure(structure, rdata, network.Reaches);
                         break;
-                    case (River1DStructureCategory.PumpCategory):
+                    case River1DStructureCategory.PumpCategory:
                         resultStruct = ImportPumpStructure(structure, rdata, network.Reaches);
                         break;
-                    case (River1DStructureCategory.ControlCategory):
+                    case River1DStructureCategory.ControlCategory:
                         resultStruct = ImportGateStructure(structure, rdata, network.Reaches);
                         break;
-                    case (River1DStructureCategory.TabulatedCategory):
+                    case River1DStructureCategory.TabulatedCategory:
                         resultStruct = ImportTabulatedStructure(structure, rdata, network.Reaches);
                         break;
-                    case (River1DStructureCategory.EnergyLossCategory):
+                    case River1DStructureCategory.EnergyLossCategory:
                         resultStruct = ImportEnergyLossStructure(structure, rdata, network.Reaches);
                         break;
-                    case (River1DStructureCategory.DamBreakCategory):
+                    case River1DStructureCategory.DamBreakCategory:
                         resultStruct = ImportDambreakStructure(structure, rdata, network.Reaches);
                         break;
-                    case (River1DStructureCategory.UserDefinedCategory):
+                    case River1DStructureCategory.UserDefinedCategory:
                         resultStruct = ImportDischargeStructure(structure, rdata, network.Reaches);
                         break;
-                    case (River1DStructureCategory.BridgesCategory):
+                    case River1DStructureCategory.BridgesCategory:
                         SetBridgeSubBridgeIds(structure, network.Reaches, bridgeMap);
                         break;
                 }
@@ -253,25 +252,25 @@ namespace LANNOLOR.MHydro.Import.FromM11
                 if (reach.GetType() != typeof(Mike1DNet.RoutingReach))
                 { continue; }
 
-                foreach (var reach_ele in (reach as Mike1DNet.IRoutingReach).RoutingElements)
+                foreach (var routingElement in (reach as Mike1DNet.IRoutingReach).RoutingElements)
                 {                    
                     KinematicRoutingMethodPfs krm = new KinematicRoutingMethodPfs(_mhydroRootPfs);
                     // The element is matched to a branch by name, case-insensitively, and by a
                     // valid chainage. If none is found, a warning is written and the element is
                     // dropped.
-                    BranchPfs kbranch = _mhydroRootPfs.BranchList.FirstOrDefault(v => string.Compare(v.Name, reach_ele.Location.ID, true) == 0 && v.ChainageMgr.IsValidChainage(reach_ele.Location.Chainage));
+                    BranchPfs kbranch = _mhydroRootPfs.BranchList.FirstOrDefault(v => string.Compare(v.Name, routingElement.Location.ID, true) == 0 && v.ChainageMgr.IsValidChainage(routingElement.Location.Chainage));
                     if (kbranch == null)
                     {
-                        _WriteMessage(LANNOLOR.Mike1D.Generic.DiagnosticsHandler.MessageType.Warning, String.Format(Resources.ImportNetwork_Routing, reach_ele.Location.ID));
+                        _WriteMessage(Mike1DGeneric.DiagnosticsHandler.MessageType.Warning, String.Format(Resources.ImportNetwork_Routing, routingElement.Location.ID));
                         continue;
                     }
 
                     krm.BranchID = kbranch.ObjectID;
-                    krm.RnChainage = reach_ele.Location.Chainage;
-                    krm.RoutingID = reach_ele.Description;
+                    krm.RnChainage = routingElement.Location.Chainage;
+                    krm.RoutingID = routingElement.Description;
 
                     //Routing Method
-                    switch (reach_ele.RoutingMethod)
+                    switch (routingElement.RoutingMethod)
                     {
                         case Mike1DHDPara.RoutingMethod.Puls:
                             krm.FlowRoutingMethod = LANNOLOR.Generic.RoutingType.Puls;
@@ -284,10 +283,10 @@ namespace LANNOLOR.MHydro.Import.FromM11
                             break;
                     }
 
-                    krm.DelayK = reach_ele.MuskingumK;
-                    krm.ShapeX = reach_ele.MuskingumX;
+                    krm.DelayK = routingElement.MuskingumK;
+                    krm.ShapeX = routingElement.MuskingumX;
                     //routing elevation
-                    switch (reach_ele.RoutingElevation)
+                    switch (routingElement.RoutingElevation)
                     {
                         case Mike1DHDPara.RoutingElevationMethod.ConstantElevation:
                             krm.WaterLevelMethod = LANNOLOR.MikeBasin.Common.WaterLevelMethods.Time_varying_constant;
@@ -297,16 +296,16 @@ namespace LANNOLOR.MHydro.Import.FromM11
                             // Each XValues entry becomes the elevation and the YValues entry at
                             // the same index becomes the discharge, so YValues must be at least as
                             // long as XValues.
-                            for (int i = 0; i < reach_ele.QhTable.XValues.Length; i++)
+                            for (int i = 0; i < routingElement.QhTable.XValues.Length; i++)
                             {
                                 var qhrelation = new KinematicRoutingMethodPfs.QHRelation(_mhydroRootPfs);
-                                qhrelation.Elevation = reach_ele.QhTable.XValues[i];
-                                qhrelation.Discharge = reach_ele.QhTable.YValues[i];
+                                qhrelation.Elevation = routingElement.QhTable.XValues[i];
+                                qhrelation.Discharge = routingElement.QhTable.YValues[i];
                                 krm.QHRelations.Add(qhrelation);
                             }
                             break;
                         default:
-                            _WriteMessage(LANNOLOR.Mike1D.Generic.DiagnosticsHandler.MessageType.Warning, Resources.ImportNetwork_RoutingElevationNotSupport);
+                            _WriteMessage(Mike1DGeneric.DiagnosticsHandler.MessageType.Warning, Resources.ImportNetwork_RoutingElevationNotSupport);
                             break;
                     }
 
@@ -331,10 +330,10 @@ namespace LANNOLOR.MHydro.Import.FromM11
                     mshelink.ToChainage = msheData[i].DownStreamChainage;
 
                     //coductance option
-                    var couductance = msheData[i].Conductance;
+                    var conductance = msheData[i].Conductance;
                     // The integer codes map as 0 Low, 1 High, 2 ComputedByMSHE. Any other code
                     // keeps the default conductance.
-                    switch (couductance)
+                    switch (conductance)
                     {
                         case 0:
                             mshelink.Conductance = EnumConductance.Low;
@@ -349,8 +348,8 @@ namespace LANNOLOR.MHydro.Import.FromM11
 
                     mshelink.LeakageCoef = msheData[i].LeakageCoeff;
                     
-                    var licalResExeOption = msheData[i].LinearReservExchange;
-                    switch(licalResExeOption)
+                    var linearReservoirExchange = msheData[i].LinearReservExchange;
+                    switch(linearReservoirExchange)
                     {
                         case 0:
                             mshelink.LineResExc = EnumLinearReservoirExchange.Allow;
@@ -363,12 +362,12 @@ namespace LANNOLOR.MHydro.Import.FromM11
                     mshelink.WeirCoef = msheData[i].WeirCoeff;
                     mshelink.WeirExpCoef = msheData[i].HeadExpon;
                     mshelink.MinHeight = msheData[i].MinUpHeight;
-                    mshelink.OverbankSpill =(msheData[i].AllowOverBankSpilling!=0)?true:false;
+                    mshelink.OverbankSpill = msheData[i].AllowOverBankSpilling != 0;
                     mshelink.MinFlowArea = msheData[i].MinFlowArea;
 
                     //floodarea option
-                    var floadArea = msheData[i].FlowAreaOpt;
-                    switch (floadArea)
+                    var floodArea = msheData[i].FlowAreaOpt;
+                    switch (floodArea)
                     {
                         case 0:
                             mshelink.FloodArea = EnumFloodArea.FreeCouplingNotAllow;
@@ -381,7 +380,7 @@ namespace LANNOLOR.MHydro.Import.FromM11
                             break;
                     }
 
-                    mshelink.FloodCode = (double)msheData[i].FloodCode;
+                    mshelink.FloodCode = msheData[i].FloodCode;
                     
                     //bedtopo option
                     var bedTopoOption = msheData[i].BedTopography;
@@ -438,10 +437,10 @@ namespace LANNOLOR.MHydro.Import.FromM11
             {
                 // Two same-named branches cover the chainage: the one starting lower is taken as
                 // the target. With three or more matches connect2Branch stays null.
-                var tempBrach1 = connect2BranchList[0];
+                var tempBranch1 = connect2BranchList[0];
                 var tempBranch2 = connect2BranchList[1];
 
-                connect2Branch = tempBrach1.StartChainage < tempBranch2.StartChainage ? tempBrach1 : tempBranch2;
+                connect2Branch = tempBranch1.StartChainage < tempBranch2.StartChainage ? tempBranch1 : tempBranch2;
             }
 
             var branchList = this._mhydroRootPfs.BranchList.FindAll(item => string.Compare(item.Name, startBranchName, true) == 0 && item.ChainageMgr.IsValidChainage(startChainage));
@@ -481,10 +480,10 @@ namespace LANNOLOR.MHydro.Import.FromM11
             {
                 // Two same-named branches cover the chainage: the one ending higher is taken as
                 // the target. With three or more matches connect2Branch stays null.
-                var tempBrach1 = connect2BranchList[0];
+                var tempBranch1 = connect2BranchList[0];
                 var tempBranch2 = connect2BranchList[1];
 
-                connect2Branch = tempBrach1.EndChainage > tempBranch2.EndChainage ? tempBrach1 : tempBranch2;
+                connect2Branch = tempBranch1.EndChainage > tempBranch2.EndChainage ? tempBranch1 : tempBranch2;
             }
 
             var branchList = this._mhydroRootPfs.BranchList.FindAll(item => string.Compare(item.Name, endBranchName, true) == 0 && item.ChainageMgr.IsValidChainage(endChainage));
@@ -526,7 +525,7 @@ namespace LANNOLOR.MHydro.Import.FromM11
 
                     if (matchedCatchment != null)
                     {
-                        if (isCreateShape == true)
+                        if (isCreateShape)
                         {
                             var maxCoord = requiredRiverLink.Shape.Vertices[requiredRiverLink.Shape.Vertices.Count - 1];
                             // The catchment area is multiplied back to m² for the shape, which is
@@ -550,7 +549,7 @@ namespace LANNOLOR.MHydro.Import.FromM11
                 var connection = new Mike1DGeneric.Connection();
                 connection.BridgeName = "bnd11";
                 connection.FilePath = new Mike1DGeneric.FilePath(strBndFile);
-                var reader = new LANNOLOR.Mike1D.M11Bridge.Bnd11Bridge(this._mike1DData.BoundaryData);
+                var reader = new MikeM11.Bnd11Bridge(this._mike1DData.BoundaryData);
                 reader.FilePath = connection.FilePath;
                 reader.Open(diagnostics);
 

@@ -124,47 +124,47 @@ namespace LANNOLOR.MHydro.Import.FromM11
             }
               break;
 
-            case CatchmentKinematicWave ta:
+            case CatchmentKinematicWave kinematicWave:
             {
               {
                 catchment.RainfallRunoffModel = EnumRainfallRunoffModelType.KinematicWave;
-                catchment.RainfallRunoff_KinematicWave.Length = ta.Length;
+                catchment.RainfallRunoff_KinematicWave.Length = kinematicWave.Length;
                 // Slope is scaled by the same factor as the metre-to-millimetre conversion.
-                catchment.RainfallRunoff_KinematicWave.Slope = ta.Slope * ConvertFromMetersToMilimeters;
-                catchment.RainfallRunoff_KinematicWave.AISteep = ta[CatchmentKinematicWave.SurfaceType.Steep].AreaFraction * ConvertFromFractionToPercent;
-                catchment.RainfallRunoff_KinematicWave.AIFlat = ta[CatchmentKinematicWave.SurfaceType.FlatImpervious].AreaFraction * ConvertFromFractionToPercent;
-                catchment.RainfallRunoff_KinematicWave.APLow = ta[CatchmentKinematicWave.SurfaceType.FlatPervLow].AreaFraction * ConvertFromFractionToPercent;
-                catchment.RainfallRunoff_KinematicWave.APMedium = ta[CatchmentKinematicWave.SurfaceType.FlatPervMedium].AreaFraction * ConvertFromFractionToPercent;
-                catchment.RainfallRunoff_KinematicWave.APHigh = ta[CatchmentKinematicWave.SurfaceType.FlatPervHigh].AreaFraction * ConvertFromFractionToPercent;
+                catchment.RainfallRunoff_KinematicWave.Slope = kinematicWave.Slope * ConvertFromMetersToMilimeters;
+                catchment.RainfallRunoff_KinematicWave.AISteep = kinematicWave[CatchmentKinematicWave.SurfaceType.Steep].AreaFraction * ConvertFromFractionToPercent;
+                catchment.RainfallRunoff_KinematicWave.AIFlat = kinematicWave[CatchmentKinematicWave.SurfaceType.FlatImpervious].AreaFraction * ConvertFromFractionToPercent;
+                catchment.RainfallRunoff_KinematicWave.APLow = kinematicWave[CatchmentKinematicWave.SurfaceType.FlatPervLow].AreaFraction * ConvertFromFractionToPercent;
+                catchment.RainfallRunoff_KinematicWave.APMedium = kinematicWave[CatchmentKinematicWave.SurfaceType.FlatPervMedium].AreaFraction * ConvertFromFractionToPercent;
+                catchment.RainfallRunoff_KinematicWave.APHigh = kinematicWave[CatchmentKinematicWave.SurfaceType.FlatPervHigh].AreaFraction * ConvertFromFractionToPercent;
                 catchment.RainfallRunoff_KinematicWave.FrictionType = EnumFrictionType.Manning;
-                catchment.RainfallRunoff_KinematicWave.MISteep = ta[CatchmentKinematicWave.SurfaceType.Steep].ManningM;
-                catchment.RainfallRunoff_KinematicWave.MIFlat = ta[CatchmentKinematicWave.SurfaceType.FlatImpervious].ManningM;
-                catchment.RainfallRunoff_KinematicWave.MPLow = ta[CatchmentKinematicWave.SurfaceType.FlatPervLow].ManningM;
-                catchment.RainfallRunoff_KinematicWave.MPMedium = ta[CatchmentKinematicWave.SurfaceType.FlatPervMedium].ManningM;
-                catchment.RainfallRunoff_KinematicWave.MPHigh = ta[CatchmentKinematicWave.SurfaceType.FlatPervHigh].ManningM;
-                catchment.RainfallRunoff_KinematicWave.WISteep = ta[CatchmentKinematicWave.SurfaceType.Steep].WettingCapacity * ConvertFromMetersToMilimeters;
-                catchment.RainfallRunoff_KinematicWave.WIFlat = ta[CatchmentKinematicWave.SurfaceType.FlatImpervious].WettingCapacity * ConvertFromMetersToMilimeters;
-                catchment.RainfallRunoff_KinematicWave.WPLow = ta[CatchmentKinematicWave.SurfaceType.FlatPervLow].WettingCapacity * ConvertFromMetersToMilimeters;
-                catchment.RainfallRunoff_KinematicWave.WPMedium = ta[CatchmentKinematicWave.SurfaceType.FlatPervMedium].WettingCapacity * ConvertFromMetersToMilimeters;
-                catchment.RainfallRunoff_KinematicWave.WPHigh = ta[CatchmentKinematicWave.SurfaceType.FlatPervHigh].WettingCapacity * ConvertFromMetersToMilimeters;
-                catchment.RainfallRunoff_KinematicWave.SIFlat = ta[CatchmentKinematicWave.SurfaceType.FlatImpervious].StorageCapacity * ConvertFromMetersToMilimeters;
-                catchment.RainfallRunoff_KinematicWave.SPLow = ta[CatchmentKinematicWave.SurfaceType.FlatPervLow].StorageCapacity * ConvertFromMetersToMilimeters;
-                catchment.RainfallRunoff_KinematicWave.SPMedium = ta[CatchmentKinematicWave.SurfaceType.FlatPervMedium].StorageCapacity * ConvertFromMetersToMilimeters;
-                catchment.RainfallRunoff_KinematicWave.SPHigh = ta[CatchmentKinematicWave.SurfaceType.FlatPervHigh].StorageCapacity * ConvertFromMetersToMilimeters;
+                catchment.RainfallRunoff_KinematicWave.MISteep = kinematicWave[CatchmentKinematicWave.SurfaceType.Steep].ManningM;
+                catchment.RainfallRunoff_KinematicWave.MIFlat = kinematicWave[CatchmentKinematicWave.SurfaceType.FlatImpervious].ManningM;
+                catchment.RainfallRunoff_KinematicWave.MPLow = kinematicWave[CatchmentKinematicWave.SurfaceType.FlatPervLow].ManningM;
+                catchment.RainfallRunoff_KinematicWave.MPMedium = kinematicWave[CatchmentKinematicWave.SurfaceType.FlatPervMedium].ManningM;
+                catchment.RainfallRunoff_KinematicWave.MPHigh = kinematicWave[CatchmentKinematicWave.SurfaceType.FlatPervHigh].ManningM;
+                catchment.RainfallRunoff_KinematicWave.WISteep = kinematicWave[CatchmentKinematicWave.SurfaceType.Steep].WettingCapacity * ConvertFromMetersToMilimeters;
+                catchment.RainfallRunoff_KinematicWave.WIFlat = kinematicWave[CatchmentKinematicWave.SurfaceType.FlatImpervious].WettingCapacity * ConvertFromMetersToMilimeters;
+                catchment.RainfallRunoff_KinematicWave.WPLow = kinematicWave[CatchmentKinematicWave.SurfaceType.FlatPervLow].WettingCapacity * ConvertFromMetersToMilimeters;
+                catchment.RainfallRunoff_KinematicWave.WPMedium = kinematicWave[CatchmentKinematicWave.SurfaceType.FlatPervMedium].WettingCapacity * ConvertFromMetersToMilimeters;
+                catchment.RainfallRunoff_KinematicWave.WPHigh = kinematicWave[CatchmentKinematicWave.SurfaceType.FlatPervHigh].WettingCapacity * ConvertFromMetersToMilimeters;
+                catchment.RainfallRunoff_KinematicWave.SIFlat = kinematicWave[CatchmentKinematicWave.SurfaceType.FlatImpervious].StorageCapacity * ConvertFromMetersToMilimeters;
+                catchment.RainfallRunoff_KinematicWave.SPLow = kinematicWave[CatchmentKinematicWave.SurfaceType.FlatPervLow].StorageCapacity * ConvertFromMetersToMilimeters;
+                catchment.RainfallRunoff_KinematicWave.SPMedium = kinematicWave[CatchmentKinematicWave.SurfaceType.FlatPervMedium].StorageCapacity * ConvertFromMetersToMilimeters;
+                catchment.RainfallRunoff_KinematicWave.SPHigh = kinematicWave[CatchmentKinematicWave.SurfaceType.FlatPervHigh].StorageCapacity * ConvertFromMetersToMilimeters;
                 // The factor 3.6e+06 turns metres per second into millimetres per hour: 1000 mm
                 // per metre times 3600 seconds per hour. For example 1e-6 m/s becomes 3.6 mm/h.
-                catchment.RainfallRunoff_KinematicWave.StartIPLow = ta[CatchmentKinematicWave.SurfaceType.FlatPervLow].HortonStartInfiltrationRate * 3.6e+06;
-                catchment.RainfallRunoff_KinematicWave.StartIPMedium = ta[CatchmentKinematicWave.SurfaceType.FlatPervMedium].HortonStartInfiltrationRate * 3.6e+06;
-                catchment.RainfallRunoff_KinematicWave.StartIPHigh = ta[CatchmentKinematicWave.SurfaceType.FlatPervHigh].HortonStartInfiltrationRate * 3.6e+06;
-                catchment.RainfallRunoff_KinematicWave.EndIPLow = ta[CatchmentKinematicWave.SurfaceType.FlatPervLow].HortonEndInfiltrationRate * 3.6e+06;
-                catchment.RainfallRunoff_KinematicWave.EndIPMedium = ta[CatchmentKinematicWave.SurfaceType.FlatPervMedium].HortonEndInfiltrationRate * 3.6e+06;
-                catchment.RainfallRunoff_KinematicWave.EndIPHigh = ta[CatchmentKinematicWave.SurfaceType.FlatPervHigh].HortonEndInfiltrationRate * 3.6e+06;
-                catchment.RainfallRunoff_KinematicWave.ExpIPLow = ta[CatchmentKinematicWave.SurfaceType.FlatPervLow].HortonWetExponent;
-                catchment.RainfallRunoff_KinematicWave.ExpIPMedium = ta[CatchmentKinematicWave.SurfaceType.FlatPervMedium].HortonWetExponent;
-                catchment.RainfallRunoff_KinematicWave.ExpIPHigh = ta[CatchmentKinematicWave.SurfaceType.FlatPervHigh].HortonWetExponent;
-                catchment.RainfallRunoff_KinematicWave.InvPLow = ta[CatchmentKinematicWave.SurfaceType.FlatPervLow].HortonDryExponent;
-                catchment.RainfallRunoff_KinematicWave.InvPMedium = ta[CatchmentKinematicWave.SurfaceType.FlatPervMedium].HortonDryExponent;
-                catchment.RainfallRunoff_KinematicWave.InvPHigh = ta[CatchmentKinematicWave.SurfaceType.FlatPervHigh].HortonDryExponent;
+                catchment.RainfallRunoff_KinematicWave.StartIPLow = kinematicWave[CatchmentKinematicWave.SurfaceType.FlatPervLow].HortonStartInfiltrationRate * 3.6e+06;
+                catchment.RainfallRunoff_KinematicWave.StartIPMedium = kinematicWave[CatchmentKinematicWave.SurfaceType.FlatPervMedium].HortonStartInfiltrationRate * 3.6e+06;
+                catchment.RainfallRunoff_KinematicWave.StartIPHigh = kinematicWave[CatchmentKinematicWave.SurfaceType.FlatPervHigh].HortonStartInfiltrationRate * 3.6e+06;
+                catchment.RainfallRunoff_KinematicWave.EndIPLow = kinematicWave[CatchmentKinematicWave.SurfaceType.FlatPervLow].HortonEndInfiltrationRate * 3.6e+06;
+                catchment.RainfallRunoff_KinematicWave.EndIPMedium = kinematicWave[CatchmentKinematicWave.SurfaceType.FlatPervMedium].HortonEndInfiltrationRate * 3.6e+06;
+                catchment.RainfallRunoff_KinematicWave.EndIPHigh = kinematicWave[CatchmentKinematicWave.SurfaceType.FlatPervHigh].HortonEndInfiltrationRate * 3.6e+06;
+                catchment.RainfallRunoff_KinematicWave.ExpIPLow = kinematicWave[CatchmentKinematicWave.SurfaceType.FlatPervLow].HortonWetExponent;
+                catchment.RainfallRunoff_KinematicWave.ExpIPMedium = kinematicWave[CatchmentKinematicWave.SurfaceType.FlatPervMedium].HortonWetExponent;
+                catchment.RainfallRunoff_KinematicWave.ExpIPHigh = kinematicWave[CatchmentKinematicWave.SurfaceType.FlatPervHigh].HortonWetExponent;
+                catchment.RainfallRunoff_KinematicWave.InvPLow = kinematicWave[CatchmentKinematicWave.SurfaceType.FlatPervLow].HortonDryExponent;
+                catchment.RainfallRunoff_KinematicWave.InvPMedium = kinematicWave[CatchmentKinematicWave.SurfaceType.FlatPervMedium].HortonDryExponent;
+                catchment.RainfallRunoff_KinematicWave.InvPHigh = kinematicWave[CatchmentKinematicWave.SurfaceType.FlatPervHigh].HortonDryExponent;
               }
             }
               break;
@@ -434,13 +434,13 @@ namespace LANNOLOR.MHydro.Import.FromM11
             }
               break;
 
-            case CatchmentUHM ta:
+            case CatchmentUHM uhm:
             {
               {
                 catchment.RainfallRunoffModel = EnumRainfallRunoffModelType.UnitHydrograph;
-                catchment.RainfallRunoff_UHM_Parameters.AreaReductionFactor = ta.AreaReductionFactor;
-                catchment.RainfallRunoff_UHM_Parameters.BaseFlow = ta.BaseFlow;
-                switch (ta.HydrographType)
+                catchment.RainfallRunoff_UHM_Parameters.AreaReductionFactor = uhm.AreaReductionFactor;
+                catchment.RainfallRunoff_UHM_Parameters.BaseFlow = uhm.BaseFlow;
+                switch (uhm.HydrographType)
                 {
                   case CatchmentUHM.HydrographTypes.Table:
                     catchment.RainfallRunoff_UHM_Parameters.HydrographType = EnumHydrographType.Table;
@@ -452,11 +452,11 @@ namespace LANNOLOR.MHydro.Import.FromM11
                     catchment.RainfallRunoff_UHM_Parameters.HydrographType = EnumHydrographType.Triangular;
                     break;
                 }
-                if (!string.IsNullOrEmpty(ta.HydrographTsFileName))
+                if (!string.IsNullOrEmpty(uhm.HydrographTsFileName))
                 {
-                  catchment.RainfallRunoff_UHM_Parameters.HydrographTable = new LannolorSeDfsSelection(ta.HydrographTsFileName, ta.HydrographTsItemNumber);
+                  catchment.RainfallRunoff_UHM_Parameters.HydrographTable = new LannolorSeDfsSelection(uhm.HydrographTsFileName, uhm.HydrographTsItemNumber);
                 }
-                switch (ta.LossModel)
+                switch (uhm.LossModel)
                 {
                   case CatchmentUHM.LossModels.Horton:
                     catchment.RainfallRunoff_UHM_Parameters.LossModelType = EnumLossModelType.Horton;
@@ -471,14 +471,14 @@ namespace LANNOLOR.MHydro.Import.FromM11
                     catchment.RainfallRunoff_UHM_Parameters.LossModelType = EnumLossModelType.SCS_CN;
                     break;
                 }
-                catchment.RainfallRunoff_UHM_Parameters.InitialLoss = ta.InitialLoss * ConvertFromMetersToMilimeters;
+                catchment.RainfallRunoff_UHM_Parameters.InitialLoss = uhm.InitialLoss * ConvertFromMetersToMilimeters;
                 // Constant loss goes from metres per second to millimetres per hour.
-                catchment.RainfallRunoff_UHM_Parameters.ConstantLoss = ta.ConstantLoss * ConvertFromMetersToMilimeters / ConvertFromSecondsToHours;
-                catchment.RainfallRunoff_UHM_Parameters.RunoffCoefficient = ta.RunoffCoefficient;
-                catchment.RainfallRunoff_UHM_Parameters.LossCurveNumber = ta.CurveNumber;
-                catchment.RainfallRunoff_UHM_Parameters.InitialAMC = ta.InitialAMC;
-                catchment.RainfallRunoff_UHM_Parameters.InitialAbstractionDepth = ta.InitialAbstractionDepth * ConvertFromMetersToMilimeters;
-                switch (ta.LagTimeType)
+                catchment.RainfallRunoff_UHM_Parameters.ConstantLoss = uhm.ConstantLoss * ConvertFromMetersToMilimeters / ConvertFromSecondsToHours;
+                catchment.RainfallRunoff_UHM_Parameters.RunoffCoefficient = uhm.RunoffCoefficient;
+                catchment.RainfallRunoff_UHM_Parameters.LossCurveNumber = uhm.CurveNumber;
+                catchment.RainfallRunoff_UHM_Parameters.InitialAMC = uhm.InitialAMC;
+                catchment.RainfallRunoff_UHM_Parameters.InitialAbstractionDepth = uhm.InitialAbstractionDepth * ConvertFromMetersToMilimeters;
+                switch (uhm.LagTimeType)
                 {
                   case CatchmentUHM.LagTimeTypes.Fixed:
                     catchment.RainfallRunoff_UHM_Parameters.LagTimeType = EnumLagTimeType.FixedLagTime;
@@ -489,10 +489,10 @@ namespace LANNOLOR.MHydro.Import.FromM11
                 }
                 // Lag time is converted from seconds to hours, and length is converted from metres
                 // to kilometres just below.
-                catchment.RainfallRunoff_UHM_Parameters.LagTime = ta.LagTime * ConvertFromSecondsToHours;
-                catchment.RainfallRunoff_UHM_Parameters.LagTimeCurveNumber = ta.LagTimeCurveNumber;
-                catchment.RainfallRunoff_UHM_Parameters.HLength = ta.Length * ConvertFromMetersToKilometers;
-                catchment.RainfallRunoff_UHM_Parameters.Slope = ta.Slope * ConvertFromFractionToPercent;
+                catchment.RainfallRunoff_UHM_Parameters.LagTime = uhm.LagTime * ConvertFromSecondsToHours;
+                catchment.RainfallRunoff_UHM_Parameters.LagTimeCurveNumber = uhm.LagTimeCurveNumber;
+                catchment.RainfallRunoff_UHM_Parameters.HLength = uhm.Length * ConvertFromMetersToKilometers;
+                catchment.RainfallRunoff_UHM_Parameters.Slope = uhm.Slope * ConvertFromFractionToPercent;
               }
             }
               break;
@@ -535,52 +535,52 @@ namespace LANNOLOR.MHydro.Import.FromM11
             rr11Bridge.CatchmentSourceBoundaries.FindAll(c => c.CatchmentIds.IndexOf(m11UntypedCatch.Name) >= 0
                                                               || c.CatchmentIds.IndexOf(m11UntypedCatch.Name + "CatchmentDischarge") >=
                                                               0); // CatchmentDischarge is used for M11 wastewater boundary
-          foreach (ICatchmentSourceBoundary DABoundary in daBoundaries)
+          foreach (ICatchmentSourceBoundary daBoundary in daBoundaries)
           {
             // This cast can yield null for boundary types other than this class; the reader below
             // receives it as it is.
-            CatchmentSourceBoundary m11boundary = DABoundary as CatchmentSourceBoundary;
+            CatchmentSourceBoundary m11boundary = daBoundary as CatchmentSourceBoundary;
 
             // When several boundaries share a type, the last one found wins.
-            switch (DABoundary.CatchmentSourceBoundaryType)
+            switch (daBoundary.CatchmentSourceBoundaryType)
             {
-              case (CatchmentSourceBoundaryTypes.RainfallTimeSeries):
+              case CatchmentSourceBoundaryTypes.RainfallTimeSeries:
                 {
                   catchment.RainfallRunoff_Timeseries.RainfallTimeSeries = readTSFromCatchmentSourceBoundary(m11boundary);
                 }
                 break;
-              case (CatchmentSourceBoundaryTypes.Evaporation):
+              case CatchmentSourceBoundaryTypes.Evaporation:
                 {
                   catchment.RainfallRunoff_Timeseries.EvaporationTimeSeries = readTSFromCatchmentSourceBoundary(m11boundary);
                 }
                 break;
-              case (CatchmentSourceBoundaryTypes.Temperature):
+              case CatchmentSourceBoundaryTypes.Temperature:
                 {
                   catchment.RainfallRunoff_Timeseries.TemperatureTimeSeries = readTSFromCatchmentSourceBoundary(m11boundary);
                 }
                 break;
-              case (CatchmentSourceBoundaryTypes.Irrigation):
+              case CatchmentSourceBoundaryTypes.Irrigation:
                 {
                   catchment.RainfallRunoff_Timeseries.IrrigationTimeSeries = readTSFromCatchmentSourceBoundary(m11boundary);
                 }
                 break;
-              case (CatchmentSourceBoundaryTypes.Abstraction):
+              case CatchmentSourceBoundaryTypes.Abstraction:
                 {
                   catchment.RainfallRunoff_Timeseries.AbstractionTimeSeries = readTSFromCatchmentSourceBoundary(m11boundary);
                 }
                 break;
-              case (CatchmentSourceBoundaryTypes.Radiation):
+              case CatchmentSourceBoundaryTypes.Radiation:
                 {
                   catchment.RainfallRunoff_Timeseries.RadiationTimeSeries = readTSFromCatchmentSourceBoundary(m11boundary);
                 }
                 break;
 
-              case (CatchmentSourceBoundaryTypes.SnowMeltTimeSeries):
+              case CatchmentSourceBoundaryTypes.SnowMeltTimeSeries:
                 {
                   catchment.RainfallRunoff_Timeseries.DegreeDayCoefficeintTimeSeries = readTSFromCatchmentSourceBoundary(m11boundary);
                 }
                 break;
-              case (CatchmentSourceBoundaryTypes.Waste_Discharge_Per_Person):
+              case CatchmentSourceBoundaryTypes.Waste_Discharge_Per_Person:
                 {
                   catchment.RainfallRunoff_Timeseries.DischargePerPersonTimeSeries = readTSFromCatchmentSourceBoundary(m11boundary);
                 }
@@ -610,8 +610,7 @@ namespace LANNOLOR.MHydro.Import.FromM11
               catchmentCombined.ObservedDischargeTS = new LannolorSeDfsSelection(
                 m11UntypedCatch.ObservedData.FilePath.FullFilePath, m11UntypedCatch.ObservedData.ItemNumber);
 
-            var untypedConvModel = m11UntypedCatch as CatchmentCombined;
-            foreach (var subcatchName in untypedConvModel.SubCatchmentNames)
+            foreach (var subcatchName in combineCatch.SubCatchmentNames)
             {
               // Sub-catchment names not imported above, such as unnamed or skipped entries, are
               // dropped silently; only the name is kept, not the source sub-area.

@@ -161,13 +161,13 @@ namespace LANNOLOR.MHydro.Import.FromM11
             {
                 // Unlike the RR and HD imports, exceptions here are not caught and reach the
                 // caller.
-                var aDBridge = new AdvectionDispersionAD11Bridge(this._mike1DData.ADComponentData, false);
-                aDBridge.FilePath = ADFile;
+                var adBridge = new AdvectionDispersionAD11Bridge(this._mike1DData.ADComponentData, false);
+                adBridge.FilePath = ADFile;
 
-                aDBridge.Open(diagnostics);
-                Import_ADParameters(aDBridge);
+                adBridge.Open(diagnostics);
+                Import_ADParameters(adBridge);
 
-                return aDBridge.AD11Components;
+                return adBridge.AD11Components;
             }
 
             // Null means the file did not exist, not that it held no components.

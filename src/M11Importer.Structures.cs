@@ -17,8 +17,8 @@ namespace LANNOLOR.MHydro.Import.FromM11
 {
     public partial class M11Importer
     {
-       #region Funtions Weir
-        // Funtions Weir
+       #region Functions Weir
+        // Functions Weir
         private MHydro.Data.WeirPfs ImportWeirStructure(IStructure m1dStructure, ReservoirData reservoirData, IReaches reaches)
         {
             // A Guid.Empty branch id means the structure could not be placed on any reach, so
@@ -89,7 +89,7 @@ namespace LANNOLOR.MHydro.Import.FromM11
                     LPF = weir.HeadLossFreeOverflowPositiveFlow,
                     LPI = weir.HeadLossInflowPositiveFlow,
                     LPO = weir.HeadLossOutflowPositiveFlow,
-                    AllowRecalculation = weir.SpecialWeir == false
+                    AllowRecalculation = !weir.SpecialWeir
                 };
 
                 // When the geometry comes from cross sections, the weir records the branch name,
@@ -172,8 +172,8 @@ namespace LANNOLOR.MHydro.Import.FromM11
         }
         #endregion
 
-        #region Funtions Culvert 1. Culveert 2. Link
-        //Funtions Culvert 1. Culveert 2. Link
+        #region Functions Culvert 1. Culvert 2. Link
+        //Functions Culvert 1. Culvert 2. Link
         private MHydro.Data.CulvertPfs ImportCulvertStructure(IStructure m1dStructure, ReservoirData reservoirData, IReaches reaches)
         {
             double chainage;

@@ -240,7 +240,7 @@ namespace LANNOLOR.MHydro.Import.FromM11
                                 }
                             }
                         }
-                        _ImportDataAssimation(diagnostics);
+                        _ImportDataAssimilation(diagnostics);
                     }
                 }
 
@@ -659,7 +659,6 @@ namespace LANNOLOR.MHydro.Import.FromM11
         /// <param name="diagnostics"></param>
         private void Import_EcoLabFile(string strEcoLab, Diagnostics diagnostics)
         {
-            Diagnostics subDiagnostics = new Diagnostics();
             string message = string.Empty;
             // A failure goes into the caller's diagnostics.
             if (!Import_EcoLabFile(strEcoLab, out message))
