@@ -109,7 +109,7 @@ namespace LANNOLOR.MHydro.Data
     }
 
     /// <summary>
-    /// The local dispersion parameters; the global ones are members of the list.
+    /// The local dispersion parameters; the global ones are properties of the list.
     /// </summary>
     public class ADDispersionListPfs : MHydroListBase<ADDispersionPfs>
     {

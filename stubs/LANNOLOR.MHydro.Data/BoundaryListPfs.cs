@@ -154,7 +154,8 @@ namespace LANNOLOR.MHydro.Data
         public MHydroListBase<ADBoundaryPfs> ADBoundaryList { get; } = new MHydroListBase<ADBoundaryPfs>();
 
         /// <summary>
-        /// Draws the boundary along its span, or at its chainage when it is not distributed.
+        /// Draws the boundary along its span, or at its chainage when it is not distributed (its
+        /// span then ends at its chainage).
         /// </summary>
         public override void ReCalculateShape()
         {

@@ -153,12 +153,12 @@ namespace LANNOLOR.MHydro.Data
         private double[] ComputeVertexChainages()
         {
             List<Vertex> vertices = _branch.Shape.Vertices;
-            var length = new double[vertices.Count];
+            var distanceAlong = new double[vertices.Count];
             for (int i = 1; i < vertices.Count; i++)
             {
                 double dx = vertices[i].X - vertices[i - 1].X;
                 double dy = vertices[i].Y - vertices[i - 1].Y;
-                length[i] = length[i - 1] + System.Math.Sqrt(dx * dx + dy * dy);
+                distanceAlong[i] = distanceAlong[i - 1] + System.Math.Sqrt(dx * dx + dy * dy);
             }
             var fixedChainages = new SortedDictionary<int, double>();
             foreach (UserDefinedChainageVertexPfs udc in _branch.UDCList)
@@ -173,17 +173,17 @@ namespace LANNOLOR.MHydro.Data
                 int after = fixedChainages.Keys.Where(k => k >= i).DefaultIfEmpty(-1).Min();
                 if (before >= 0 && after >= 0)
                 {
-                    double span = length[after] - length[before];
+                    double span = distanceAlong[after] - distanceAlong[before];
                     chainages[i] = span > 0
-                        ? fixedChainages[before] + (length[i] - length[before]) / span * (fixedChainages[after] - fixedChainages[before])
+                        ? fixedChainages[before] + (distanceAlong[i] - distanceAlong[before]) / span * (fixedChainages[after] - fixedChainages[before])
                         : fixedChainages[before];
                 }
                 else if (before >= 0)
-                    chainages[i] = fixedChainages[before] + length[i] - length[before];
+                    chainages[i] = fixedChainages[before] + distanceAlong[i] - distanceAlong[before];
                 else if (after >= 0)
-                    chainages[i] = fixedChainages[after] - (length[after] - length[i]);
+                    chainages[i] = fixedChainages[after] - (distanceAlong[after] - distanceAlong[i]);
                 else
-                    chainages[i] = length[i];
+                    chainages[i] = distanceAlong[i];
             }
             return chainages;
         }

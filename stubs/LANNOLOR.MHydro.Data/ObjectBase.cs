@@ -70,7 +70,8 @@ namespace LANNOLOR.MHydro.Data
         public PointShape Shape { get; set; }
 
         /// <summary>
-        /// Places the point at the chainage of the branch; no branch leaves the shape as it is.
+        /// Places the point at the chainage of the branch, none for a chainage off the branch; no
+        /// branch leaves the shape as it is.
         /// </summary>
         public override void ReCalculateShape()
         {

@@ -18,10 +18,6 @@ namespace LANNOLOR.MHydro.Data
 
         public string MapProjection { get; set; } = "NON-UTM";
 
-        public double X { get; set; }
-
-        public double Y { get; set; }
-
         public double X0 { get; set; }
 
         public double Y0 { get; set; }

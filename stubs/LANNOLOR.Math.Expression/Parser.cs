@@ -150,7 +150,7 @@ namespace LANNOLOR.Math.Expression
             _index++;
             ITypedExpression operand = ParseUnary();
             var number = operand as Constant<double>;
-            return number != null ? new Constant<double>(-number.Value) : (ITypedExpression)new UnaryMinus(operand);
+            return number != null ? new Constant<double>(-number.Value) : new UnaryMinus(operand);
         }
 
         private ITypedExpression ParsePrimary()

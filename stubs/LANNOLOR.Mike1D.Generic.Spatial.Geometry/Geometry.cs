@@ -1,5 +1,4 @@
 // Stand-in for the 1D engine's geometry: coordinates, vectors and extents.
-using System;
 using System.Collections.Generic;
 
 namespace LANNOLOR.Mike1D.Generic.Spatial.Geometry
@@ -9,8 +8,6 @@ namespace LANNOLOR.Mike1D.Generic.Spatial.Geometry
         double X { get; }
 
         double Y { get; }
-
-        double Z { get; }
 
         /// <summary>
         /// Chainage of the coordinate along its reach.

@@ -47,10 +47,6 @@ namespace LANNOLOR.Mike1D.Generic
             Errors.Add(new DiagnosticItemID(id, message));
         }
 
-        public void Error(DiagnosticItemID item)
-        {
-            Errors.Add(item);
-        }
 
         public void Warning(string id, string message)
         {
@@ -128,12 +124,10 @@ namespace LANNOLOR.Mike1D.Generic
     public class DiagnosticsValue
     {
         private readonly double _value;
-        private readonly eumItem _item;
 
         public DiagnosticsValue(double value, eumItem item)
         {
             _value = value;
-            _item = item;
         }
 
         public override string ToString()

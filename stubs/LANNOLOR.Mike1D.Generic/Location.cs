@@ -61,17 +61,6 @@ namespace LANNOLOR.Mike1D.Generic
     /// </summary>
     public class LocationSpan : ILocationSpan
     {
-        public LocationSpan()
-        {
-        }
-
-        public LocationSpan(string id, double startChainage, double endChainage)
-        {
-            ID = id;
-            StartChainage = startChainage;
-            EndChainage = endChainage;
-        }
-
         public string ID { get; set; }
 
         public double StartChainage { get; set; }

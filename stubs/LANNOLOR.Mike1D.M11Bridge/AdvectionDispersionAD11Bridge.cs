@@ -31,8 +31,8 @@ namespace LANNOLOR.Mike1D.M11Bridge
         public List<ADComponent> AD11Components { get; private set; } = new List<ADComponent>();
 
         /// <summary>
-        /// Reads the file; its components, dispersion parameters and additional output replace
-        /// those of the data.
+        /// Reads the file; its components (unless the data's components come from an EcoLab
+        /// file), dispersion parameters and additional output replace those of the data.
         /// </summary>
         public void Open(Diagnostics diagnostics)
         {

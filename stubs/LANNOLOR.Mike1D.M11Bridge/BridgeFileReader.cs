@@ -3,7 +3,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using LANNOLOR.Mike1D.Generic;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;

@@ -15,14 +15,14 @@ namespace LANNOLOR.Mike1D.M11Bridge
         /// </summary>
         public static void ADComponentIndexToId(Mike1DData mike1DData, List<ADComponent> adComponents, Dictionary<BoundarySourceComponent, int> componentIndices, Diagnostics diagnostics)
         {
-            foreach (KeyValuePair<BoundarySourceComponent, int> componentIndex in componentIndices)
+            foreach (KeyValuePair<BoundarySourceComponent, int> entry in componentIndices)
             {
-                if (adComponents == null || componentIndex.Value < 0 || componentIndex.Value >= adComponents.Count)
+                if (adComponents == null || entry.Value < 0 || entry.Value >= adComponents.Count)
                 {
-                    diagnostics.Error("GE_ERR_Generic", $"Boundary component number {componentIndex.Value + 1} is not a component of the AD file");
+                    diagnostics.Error("GE_ERR_Generic", $"Boundary component number {entry.Value + 1} is not a component of the AD file");
                     continue;
                 }
-                componentIndex.Key.ComponentId = adComponents[componentIndex.Value].Id;
+                entry.Key.ComponentId = adComponents[entry.Value].Id;
             }
         }
     }

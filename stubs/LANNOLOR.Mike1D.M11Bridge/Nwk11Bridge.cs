@@ -1,5 +1,5 @@
 // Stand-in for the 1D engine's network file bridge: reads a network file (JSON) into the setup
-// data and derives the working area, the coupling table and the link channels from it.
+// data, hands on its working area and coupling table, and derives the link channels from it.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -88,7 +88,7 @@ namespace LANNOLOR.Mike1D.M11Bridge
 
             _data.SetAdditionalData("WorkingArea", WorkingArea);
             _data.SetAdditionalData("MSheCoupling", MSheCoupling);
-            _data.SetAdditionalData("NoMSheCoupling", MSheCoupling == null ? (object)null : MSheCoupling.Count);
+            _data.SetAdditionalData("NoMSheCoupling", MSheCoupling?.Count);
 
             FindLinkChannels(network, diagnostics);
         }

@@ -16,8 +16,6 @@ namespace LANNOLOR.Mike1D.NetworkDataAccess
 
         public double Y { get; set; }
 
-        public double Z { get; set; }
-
         public double M { get; set; }
 
         /// <summary>

@@ -1,7 +1,6 @@
 // Stand-in for the 1D engine's bridges: the bridge structure, its geometries (cross-section,
 // FHWA and arch/pier) and its coefficient tables.
 using LANNOLOR.Mike1D.Generic;
-using LANNOLOR.Mike1D.HDParameterDataAccess;
 
 namespace LANNOLOR.Mike1D.StructureModule
 {

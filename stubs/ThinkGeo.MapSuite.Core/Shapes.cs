@@ -43,10 +43,6 @@ namespace ThinkGeo.MapSuite.Core
     /// </summary>
     public class RingShape
     {
-        public RingShape()
-        {
-        }
-
         public RingShape(IEnumerable<Vertex> vertices)
         {
             Vertices.AddRange(vertices);
@@ -57,10 +53,6 @@ namespace ThinkGeo.MapSuite.Core
 
     public class PolygonShape
     {
-        public PolygonShape()
-        {
-        }
-
         public PolygonShape(RingShape outerRing)
         {
             OuterRing = outerRing;
