@@ -49,9 +49,7 @@ namespace LANNOLOR.MHydro.Import.FromM11.Tests
         [Fact]
         public void GlobalValuesOnePerComponentThatHasOne()
         {
-            bool imported;
-            string message;
-            RootPfs root = Import("ad.json", out imported, out message);
+            RootPfs root = Import("ad.json", out _, out _);
             var ids = root.ADComponentList.Select(c => c.ObjectID).ToArray();
 
             // Salt and Tracer each get their own entry; Inert, without global values, none.

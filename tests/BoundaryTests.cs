@@ -61,8 +61,7 @@ namespace LANNOLOR.MHydro.Import.FromM11.Tests
         [Fact]
         public void ConvertsUnits()
         {
-            M11Importer importer;
-            RootPfs root = ImportRules(out importer);
+            RootPfs root = ImportRules(out _);
 
             // Engine rates in m/s become mm/day; other values are copied.
             Assert.Equal(0.864, Find(root, "Rain").HDConstant, 9);
@@ -77,8 +76,7 @@ namespace LANNOLOR.MHydro.Import.FromM11.Tests
         [Fact]
         public void CountsItemsFromOne()
         {
-            M11Importer importer;
-            RootPfs root = ImportRules(out importer);
+            RootPfs root = ImportRules(out _);
             BoundaryPfs level = Find(root, "Boundary1");
             DambreakPfs dam = root.Structures.DambreakList[0];
 
@@ -103,8 +101,7 @@ namespace LANNOLOR.MHydro.Import.FromM11.Tests
         [Fact]
         public void MatchesComponentsAndStructures()
         {
-            M11Importer importer;
-            RootPfs root = ImportRules(out importer);
+            RootPfs root = ImportRules(out _);
             var ad = Find(root, "Boundary1").ADBoundaryList;
             DambreakPfs dam = root.Structures.DambreakList[0];
 
@@ -138,8 +135,7 @@ namespace LANNOLOR.MHydro.Import.FromM11.Tests
         [Fact]
         public void WindSpansOfOneBoundary()
         {
-            M11Importer importer;
-            RootPfs root = ImportRules(out importer);
+            RootPfs root = ImportRules(out _);
 
             Assert.Equal(new[] { 500.0, 1000 }, root.HDWindField.VelocityList.Select(v => v.ToChainage));
             Assert.Equal(new[] { 90.0, 180 }, root.HDWindField.DirectionList.Select(d => d.DirectionValue));

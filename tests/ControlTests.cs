@@ -36,9 +36,9 @@ namespace LANNOLOR.MHydro.Import.FromM11.Tests
             Assert.Equal(SensorType.Discharge, sensor.Type);
             Assert.Equal(root.Structures.GateList[0].ObjectID, sensor.StructureID);
 
-            ControlRulePfs pid = Rule(root, "D1-min");
-            Assert.Equal(root.Structures.DischargeList[0].ObjectID, pid.StructureID);
-            RulePfs rule = Assert.Single(pid.RuleList);
+            ControlRulePfs pidRule = Rule(root, "D1-min");
+            Assert.Equal(root.Structures.DischargeList[0].ObjectID, pidRule.StructureID);
+            RulePfs rule = Assert.Single(pidRule.RuleList);
             Assert.Equal(ActionControlType.PIDController, rule.ActionControlType);
             Assert.Equal("Qg", rule.PIDControlInput);
             Assert.Equal("1.5", rule.Condition);
@@ -67,9 +67,7 @@ namespace LANNOLOR.MHydro.Import.FromM11.Tests
         [Fact]
         public void SetValueKinds()
         {
-            bool ok;
-            string message;
-            var rules = Rule(Import(out ok, out message), "G1").RuleList;
+            var rules = Rule(Import(out _, out _), "G1").RuleList;
 
             // A time series times a factor: the file of the series, its item and the factor.
             Assert.Equal(ActionValueType.Timeseries, rules[0].ActionValueType);
@@ -113,11 +111,11 @@ namespace LANNOLOR.MHydro.Import.FromM11.Tests
             Assert.Equal(ControllableParameter.MinDischarge, Rule(root, "D1-min").Controllableparameter);
 
             // A pump opened by its rule keeps the discharge.
-            string open = Path.GetTempFileName();
-            File.WriteAllText(open, File.ReadAllText(TestFiles.Path("nwk", "control.json")).Replace("\"Start\"", "\"Open\""));
+            string openFile = Path.GetTempFileName();
+            File.WriteAllText(openFile, File.ReadAllText(TestFiles.Path("nwk", "control.json")).Replace("\"Start\"", "\"Open\""));
             root = new RootPfs();
-            ok = new M11Importer(root).Import_NetWorkFile(open, out message);
-            File.Delete(open);
+            ok = new M11Importer(root).Import_NetWorkFile(openFile, out message);
+            File.Delete(openFile);
             Assert.True(ok, message);
             Assert.Equal(ControllableParameter.Discharge, Rule(root, "P1").Controllableparameter);
             Assert.Equal(ActionValueType.Open, Rule(root, "P1").RuleList[0].ActionValueType);

@@ -50,8 +50,7 @@ namespace LANNOLOR.MHydro.Import.FromM11.Tests
             {
                 RootPfs root = new RootPfs();
                 root.DAGeneralParameters.Mode = before;
-                string message;
-                new M11Importer(root).Import_DAFile(path, out message);
+                new M11Importer(root).Import_DAFile(path, out _);
                 Assert.Equal(expected, root.DAGeneralParameters.Mode);
             }
             finally

@@ -17,9 +17,7 @@ namespace LANNOLOR.MHydro.Import.FromM11.Tests
 
         private static WQRiverModel ImportModel()
         {
-            bool imported;
-            string message;
-            RootPfs root = Import("ecolab.json", out imported, out message);
+            RootPfs root = Import("ecolab.json", out _, out _);
             return root.WQRiver.WQRiverData.WQRiverModelList.Single();
         }
 

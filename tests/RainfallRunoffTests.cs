@@ -69,7 +69,7 @@ namespace LANNOLOR.MHydro.Import.FromM11.Tests
         }
 
         [Fact]
-        public void DischargeJoinsUrbanBefore()
+        public void DischargeCatchmentJoinsUrbanCatchmentBeforeIt()
         {
             RootPfs root = Import(out _, out _);
 

@@ -80,13 +80,13 @@ namespace LANNOLOR.MHydro.Import.FromM11.Tests
                 + "\", \"Connection\": { \"FilePath\": \"out/run.res11\" }, \"StoringFrequency\": 4, \"StoringFrequencyType\": \""
                 + storing + "\" } ] }").ResultPfs;
 
-            var found = new[]
+            var slots = new[]
             {
                 Tuple.Create("DefaultHDResults", results.ResultsFileName, results.ResultFrequency, results.ResultUnit),
                 Tuple.Create("DefaultADResults", results.ADResultsFileName, results.ADResultFrequency, results.ADResultUnit),
                 Tuple.Create("DefaultRRResults", results.RRResultsFileName, results.RRResultFrequency, results.RRResultUnit)
             };
-            foreach (var result in found)
+            foreach (var result in slots)
             {
                 if (result.Item1 == id)
                 {

@@ -76,7 +76,7 @@ namespace LANNOLOR.MHydro.Import.FromM11.Tests
         {
             string da = File.ReadAllText(TestFiles.Path("whole", "da.json")).Replace("\"ADComponentIndex\": 0", "\"ADComponentIndex\": 3");
 
-            bool ok = ImportWith(out string message, out RootPfs root, ("da.json", da));
+            bool ok = ImportWith(out string message, out _, ("da.json", da));
 
             Assert.False(ok);
             Assert.Contains("specifies an AD component number 4 that is invalid", message);
