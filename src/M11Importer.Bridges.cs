@@ -56,23 +56,23 @@ namespace LANNOLOR.MHydro.Import.FromM11
                     // The cast result is used without a null check, so every grouped structure is
                     // expected to be a BridgeBase. Any other structure would throw a
                     // NullReferenceException below.
-                    var tmpBridge = subBridgeStructure as BridgeBase;
+                    var m1dBridge = subBridgeStructure as BridgeBase;
 
-                    useQH = useQH || tmpBridge.UsePreProcessedBridgeTable;
+                    useQH = useQH || m1dBridge.UsePreProcessedBridgeTable;
                     var option = newSubBridge.Option;
-                    option.IncludeAsymmetry = tmpBridge.IsAsymmetric;
-                    option.IncludeDykes = tmpBridge.UseSpurDykes;
-                    option.IncludeEccentricity = tmpBridge.UseEccentricity;
-                    option.IncludePiers = tmpBridge.UsePiers;
-                    option.IncludeSkewness = tmpBridge.UseSkewness;
+                    option.IncludeAsymmetry = m1dBridge.IsAsymmetric;
+                    option.IncludeDykes = m1dBridge.UseSpurDykes;
+                    option.IncludeEccentricity = m1dBridge.UseEccentricity;
+                    option.IncludePiers = m1dBridge.UsePiers;
+                    option.IncludeSkewness = m1dBridge.UseSkewness;
 
                     #region FHWA
 
                     // The FHWA and cross-section geometry blocks are separate ifs, not else-ifs.
                     // They are keyed on the runtime type of the geometry, not on Method, so at
                     // most the block matching the actual type runs.
-                    if (tmpBridge.BridgeGeometry is FHWABridgeGeometry) {
-                        var geometry = tmpBridge.BridgeGeometry as FHWABridgeGeometry;
+                    if (m1dBridge.BridgeGeometry is FHWABridgeGeometry) {
+                        var geometry = m1dBridge.BridgeGeometry as FHWABridgeGeometry;
                         option.Angle = geometry.skewnessAngle;
 
                         var spurDykes = option.DykesTable;
@@ -90,32 +90,32 @@ namespace LANNOLOR.MHydro.Import.FromM11
                         spurDykes.AngleSpurR = geometry.SpurDykesAngleRight;
 
                         //depending on what's stored
-                        if (geometry.ModeLeft != FHWAMode.Combined && tmpBridge.Dykes1 != null && tmpBridge.Dykes2 != null) {
-                            List<double[][,]> dykesTables = new List<double[][,]>() { tmpBridge.Dykes1, tmpBridge.Dykes2 };
+                        if (geometry.ModeLeft != FHWAMode.Combined && m1dBridge.Dykes1 != null && m1dBridge.Dykes2 != null) {
+                            List<double[][,]> dykesTables = new List<double[][,]>() { m1dBridge.Dykes1, m1dBridge.Dykes2 };
                             // The two dyke tables are merged into one multi-table, which then
                             // feeds both the left table and, for asymmetric bridges, the right
                             // table.
                             var dykesTable = MultiTableToSingleTable(dykesTables);
                             MakeBridgeTablePfs(spurDykes.TableL, dykesTable);
 
-                            if (tmpBridge.IsAsymmetric)
+                            if (m1dBridge.IsAsymmetric)
                                 MakeBridgeTablePfs(spurDykes.TableR, dykesTable, false, 1);
                         }
 
-                        MakeBridgeTablePfs(option.EccentTable, tmpBridge.Eccentricity);
+                        MakeBridgeTablePfs(option.EccentTable, m1dBridge.Eccentricity);
 
                         var piers = option.PiersTable;
                         piers.WBlockedPiers = geometry.pierBp;
                         // When pier piles are used, the type is USBPR, otherwise WSPRO. Both
                         // branches fill the same pier table from the same source.
-                        piers.TypePiers = tmpBridge.UsePiersPiles ? EnumBridgePierPilesWsproType.USBPR : EnumBridgePierPilesWsproType.WSPRO;
+                        piers.TypePiers = m1dBridge.UsePiersPiles ? EnumBridgePierPilesWsproType.USBPR : EnumBridgePierPilesWsproType.WSPRO;
                         if (piers.TypePiers == EnumBridgePierPilesWsproType.USBPR)
                         {
-                            MakeBridgeTablePfs(piers.PiersTable, tmpBridge.Piers);
+                            MakeBridgeTablePfs(piers.PiersTable, m1dBridge.Piers);
                         }
                         else
                         {
-                            MakeBridgeTablePfs(piers.PiersTable, tmpBridge.Piers);    
+                            MakeBridgeTablePfs(piers.PiersTable, m1dBridge.Piers);    
                         }
 
                     }
@@ -124,20 +124,20 @@ namespace LANNOLOR.MHydro.Import.FromM11
 
                     #region USBPR
 
-                    if (tmpBridge.BridgeGeometry is CrossSectionBridgeGeometry)
+                    if (m1dBridge.BridgeGeometry is CrossSectionBridgeGeometry)
                     {
-                        var geometry = tmpBridge.BridgeGeometry as CrossSectionBridgeGeometry;
+                        var geometry = m1dBridge.BridgeGeometry as CrossSectionBridgeGeometry;
                         option.Angle = geometry.skewnessAngle;
 
-                        MakeBridgeTablePfs(option.SkewTable, tmpBridge.Skew);
+                        MakeBridgeTablePfs(option.SkewTable, m1dBridge.Skew);
                         // The true flag is passed only for the USBPR eccentricity table, while the
                         // FHWA eccentricity table above uses the default.
-                        MakeBridgeTablePfs(option.EccentTableUSBPR, tmpBridge.Eccentricity, true);
+                        MakeBridgeTablePfs(option.EccentTableUSBPR, m1dBridge.Eccentricity, true);
 
                         var usbprPiers = option.PiersTableUSBPR;
                         usbprPiers.WBlockedPiers = geometry.pierBp;
                         
-                        MakeBridgeTablePfs(usbprPiers.Table, tmpBridge.Piers);
+                        MakeBridgeTablePfs(usbprPiers.Table, m1dBridge.Piers);
                     }
 
                     #endregion
@@ -145,19 +145,19 @@ namespace LANNOLOR.MHydro.Import.FromM11
                     var surfaceFlow = newSubBridge.FreeSurfaceFlow;
                     // Any discharge coefficient type other than Absolute maps to
                     // Submergence_Degree.
-                    surfaceFlow.Ratio = tmpBridge.DisCoefType == DisCoefType.Absolute
+                    surfaceFlow.Ratio = m1dBridge.DisCoefType == DisCoefType.Absolute
                         ? EnumSurfaceFlowRatio.Absolute
                         : EnumSurfaceFlowRatio.Submergence_Degree;
 
 
                     // we can take opening data from CrossSectionBridgeGeometry
-                    if (tmpBridge.Method == BridgeType.CulvertOpening || tmpBridge.Method == BridgeType.FHWA ||
-                        tmpBridge.Method == BridgeType.Opening)
+                    if (m1dBridge.Method == BridgeType.CulvertOpening || m1dBridge.Method == BridgeType.FHWA ||
+                        m1dBridge.Method == BridgeType.Opening)
                     {
                         // These opening methods read resistance and waterway lengths from
                         // cross-section geometry. The cast is not null-checked, so a sub-bridge
                         // using one of these methods must carry a CrossSectionBridgeGeometry.
-                        var geometry = tmpBridge.BridgeGeometry as CrossSectionBridgeGeometry;
+                        var geometry = m1dBridge.BridgeGeometry as CrossSectionBridgeGeometry;
                         var formula = geometry.resistType;
                         // Every resistance formulation other than Chezy is mapped to Manning.
                         if (formula == LANNOLOR.Mike1D.Generic.ResistanceFormulation.Chezy)
@@ -175,11 +175,11 @@ namespace LANNOLOR.MHydro.Import.FromM11
                     }
 
                         // arches
-                    else if (tmpBridge.Method == BridgeType.HydraulicArches || tmpBridge.Method == BridgeType.BriesArchBridge)
+                    else if (m1dBridge.Method == BridgeType.HydraulicArches || m1dBridge.Method == BridgeType.BriesArchBridge)
                     {
                         // Unlike the Nagler and Yarnell branch below, this cast is not
                         // null-checked, so arch methods require an ArchPierBridgeGeometry.
-                        var geometry = tmpBridge.BridgeGeometry as ArchPierBridgeGeometry;
+                        var geometry = m1dBridge.BridgeGeometry as ArchPierBridgeGeometry;
                         surfaceFlow.NoArches = geometry.nArches;
                         surfaceFlow.BottomArchLevel = geometry.bottomCurvature;
                         surfaceFlow.TopArchLevel = geometry.topCurvature;
@@ -190,10 +190,10 @@ namespace LANNOLOR.MHydro.Import.FromM11
                         surfaceFlow.OpeningWidth = geometry.openWidthSub;
                     }
 
-                    else if (tmpBridge.Method == BridgeType.NaglerWeir ||
-                             tmpBridge.Method == BridgeType.Yarnell)
+                    else if (m1dBridge.Method == BridgeType.NaglerWeir ||
+                             m1dBridge.Method == BridgeType.Yarnell)
                     {
-                        var geometry = tmpBridge.BridgeGeometry as ArchPierBridgeGeometry;
+                        var geometry = m1dBridge.BridgeGeometry as ArchPierBridgeGeometry;
                         // For Nagler and Yarnell, the arch geometry is optional. Without it, the
                         // arch fields keep their defaults.
                         if (geometry != null)
@@ -207,15 +207,15 @@ namespace LANNOLOR.MHydro.Import.FromM11
                     }
 
                     //add submergence loss
-                    if (tmpBridge.BridgeSubmergence != null) {
+                    if (m1dBridge.BridgeSubmergence != null) {
                         // These losses come from the submergence settings, not from the overflow
                         // settings, and are applied to free-surface flow. They are copied again
                         // into the submergence block below when the method is CulvertFlow.
-                        surfaceFlow.ContractionLoss = tmpBridge.BridgeSubmergence.ContractionLoss;
-                        surfaceFlow.ExpansionLoss = tmpBridge.BridgeSubmergence.ExpansionLoss;
+                        surfaceFlow.ContractionLoss = m1dBridge.BridgeSubmergence.ContractionLoss;
+                        surfaceFlow.ExpansionLoss = m1dBridge.BridgeSubmergence.ExpansionLoss;
                     }
 
-                    switch (tmpBridge.Method) {
+                    switch (m1dBridge.Method) {
                         case BridgeType.CulvertOpening:
                             surfaceFlow.Method = EnumSurfaceFlowMethod.USBPRCulvert;
                             break;
@@ -224,7 +224,7 @@ namespace LANNOLOR.MHydro.Import.FromM11
                             {
                                 // The FHWA case assumes FHWABridgeGeometry without a null check.
                                 // This is the same type tested in the FHWA region above.
-                                var geometry = tmpBridge.BridgeGeometry as FHWABridgeGeometry;
+                                var geometry = m1dBridge.BridgeGeometry as FHWABridgeGeometry;
 
                                 surfaceFlow.Level = geometry.WaterWayLevelLeft;
                                 surfaceFlow.LevelRight = geometry.WaterWayLevelRight;
@@ -249,7 +249,7 @@ namespace LANNOLOR.MHydro.Import.FromM11
                                 // Symmetric bridges keep the default right-side value, and the
                                 // right-side tables are written only when the bridge is
                                 // asymmetric.
-                                if (tmpBridge.IsAsymmetric)
+                                if (m1dBridge.IsAsymmetric)
                                 {
                                     switch(geometry.ModeRight)
                                     {
@@ -283,34 +283,34 @@ namespace LANNOLOR.MHydro.Import.FromM11
                                     // The entrance and base-coefficient tables are transposed when
                                     // copied, while the Froude table is copied as-is. The matching
                                     // right-side calls use index 1 to pick the second side.
-                                    MakeBridgeTablePfsTranspose(tableGeometryPfs.EntranceTableL, tmpBridge.Entrance);
-                                    MakeBridgeTablePfs(tableGeometryPfs.FroudeTableL, tmpBridge.Froude);
-                                    MakeBridgeTablePfsTranspose(tableGeometryPfs.BasecoefTableL_I, tmpBridge.BaseCoef);
-                                    if (tmpBridge.IsAsymmetric) {
+                                    MakeBridgeTablePfsTranspose(tableGeometryPfs.EntranceTableL, m1dBridge.Entrance);
+                                    MakeBridgeTablePfs(tableGeometryPfs.FroudeTableL, m1dBridge.Froude);
+                                    MakeBridgeTablePfsTranspose(tableGeometryPfs.BasecoefTableL_I, m1dBridge.BaseCoef);
+                                    if (m1dBridge.IsAsymmetric) {
                                         tableGeometryPfs.TypeTypeIEditR = geometry.EntranceTypeRight == EntranceType.KM
                                             ? EnumBridgeGeometryTable1Type.KM
                                             : EnumBridgeGeometryTable1Type.RWA;
                                         tableGeometryPfs.RadTypeIEditR = geometry.EntranceRadiusRight;
                                         tableGeometryPfs.WidthTypeIEditR = geometry.EntranceWidthRight;
                                         tableGeometryPfs.AngleTypeIEditR = geometry.EntranceAngleRight;
-                                        MakeBridgeTablePfsTranspose(tableGeometryPfs.EntranceTableR, tmpBridge.Entrance, false, 1);
-                                        MakeBridgeTablePfs(tableGeometryPfs.FroudeTableR, tmpBridge.Froude, false, 1);
-                                        MakeBridgeTablePfsTranspose(tableGeometryPfs.BasecoefTableR_I, tmpBridge.BaseCoef, false, 1);
+                                        MakeBridgeTablePfsTranspose(tableGeometryPfs.EntranceTableR, m1dBridge.Entrance, false, 1);
+                                        MakeBridgeTablePfs(tableGeometryPfs.FroudeTableR, m1dBridge.Froude, false, 1);
+                                        MakeBridgeTablePfsTranspose(tableGeometryPfs.BasecoefTableR_I, m1dBridge.BaseCoef, false, 1);
                                     }
                                 }
                                 else
                                 {
                                     switch (surfaceFlow.OpeningType) {
                                         case EnumBridgeOpeningType.Bridge:
-                                            MakeBridgeTablePfsTranspose(surfaceFlow.TableGeometry.AvarageDepthTableL, tmpBridge.Entrance,
+                                            MakeBridgeTablePfsTranspose(surfaceFlow.TableGeometry.AvarageDepthTableL, m1dBridge.Entrance,
                                                 true, 0);
                                             break;
                                         case EnumBridgeOpeningType.Combined:
-                                            MakeBridgeTablePfsTranspose(surfaceFlow.TableGeometry.AbutmentTableL, tmpBridge.Entrance,
+                                            MakeBridgeTablePfsTranspose(surfaceFlow.TableGeometry.AbutmentTableL, m1dBridge.Entrance,
                                                 true, 0);
                                             break;
                                         case EnumBridgeOpeningType.Culvert:
-                                            MakeBridgeTablePfsTranspose(surfaceFlow.TableGeometry.WingwallsTableL, tmpBridge.Entrance,
+                                            MakeBridgeTablePfsTranspose(surfaceFlow.TableGeometry.WingwallsTableL, m1dBridge.Entrance,
                                                 false, 0);
                                             break;
                                         default:
@@ -324,15 +324,15 @@ namespace LANNOLOR.MHydro.Import.FromM11
                                     tableGeometry.EmbankmentL = geometry.SlopeLeft;
                                     switch (surfaceFlow.OpeningType) {
                                         case EnumBridgeOpeningType.Bridge:
-                                            MakeBridgeTablePfsTranspose(tableGeometry.BasecoefTableL_II, tmpBridge.BaseCoef, true);
+                                            MakeBridgeTablePfsTranspose(tableGeometry.BasecoefTableL_II, m1dBridge.BaseCoef, true);
                                             tableGeometry.AverageDepthL = false;
                                             break;
                                         case EnumBridgeOpeningType.Combined:
-                                            MakeBridgeTablePfsTranspose(tableGeometry.BasecoefTableL_III, tmpBridge.BaseCoef, true);
+                                            MakeBridgeTablePfsTranspose(tableGeometry.BasecoefTableL_III, m1dBridge.BaseCoef, true);
                                             tableGeometry.AbutmentL = false;
                                             break;
                                         case EnumBridgeOpeningType.Culvert:
-                                            MakeBridgeTablePfsTranspose(tableGeometry.BasecoefTableL_IV, tmpBridge.BaseCoef, true);
+                                            MakeBridgeTablePfsTranspose(tableGeometry.BasecoefTableL_IV, m1dBridge.BaseCoef, true);
                                             tableGeometry.WingwallsL = false;
                                             break;
                                         default:
@@ -342,18 +342,18 @@ namespace LANNOLOR.MHydro.Import.FromM11
                                     // the type-specific flag.
                                     tableGeometry.BaseCoefL = false;
 
-                                    if (tmpBridge.IsAsymmetric) {
+                                    if (m1dBridge.IsAsymmetric) {
                                         switch (surfaceFlow.OpeningTypeRight) {
                                             case EnumBridgeOpeningType.Bridge:
                                                 MakeBridgeTablePfsTranspose(surfaceFlow.TableGeometry.AvarageDepthTableR,
-                                                    tmpBridge.Entrance, true, 1);
+                                                    m1dBridge.Entrance, true, 1);
                                                 break;
                                             case EnumBridgeOpeningType.Combined:
                                                 MakeBridgeTablePfsTranspose(surfaceFlow.TableGeometry.AbutmentTableR,
-                                                    tmpBridge.Entrance, true, 1);
+                                                    m1dBridge.Entrance, true, 1);
                                                 break;
                                             case EnumBridgeOpeningType.Culvert:
-                                                MakeBridgeTablePfsTranspose(surfaceFlow.TableGeometry.WingwallsTableR, tmpBridge.Entrance,
+                                                MakeBridgeTablePfsTranspose(surfaceFlow.TableGeometry.WingwallsTableR, m1dBridge.Entrance,
                                                     false, 1);
                                                 break;
                                             default:
@@ -365,15 +365,15 @@ namespace LANNOLOR.MHydro.Import.FromM11
                                             case EnumBridgeOpeningType.Bridge:
                                                 // The right side takes the second base-coefficient
                                                 // table and clears the right-side flags.
-                                                MakeBridgeTablePfsTranspose(tableGeometry.BasecoefTableR_II, tmpBridge.BaseCoef, true, 1);
+                                                MakeBridgeTablePfsTranspose(tableGeometry.BasecoefTableR_II, m1dBridge.BaseCoef, true, 1);
                                                 tableGeometry.AverageDepthR = false;
                                                 break;
                                             case EnumBridgeOpeningType.Combined:
-                                                MakeBridgeTablePfsTranspose(tableGeometry.BasecoefTableR_III, tmpBridge.BaseCoef, true, 1);
+                                                MakeBridgeTablePfsTranspose(tableGeometry.BasecoefTableR_III, m1dBridge.BaseCoef, true, 1);
                                                 tableGeometry.AbutmentR = false;
                                                 break;
                                             case EnumBridgeOpeningType.Culvert:
-                                                MakeBridgeTablePfsTranspose(tableGeometry.BasecoefTableR_IV, tmpBridge.BaseCoef, true, 1);
+                                                MakeBridgeTablePfsTranspose(tableGeometry.BasecoefTableR_IV, m1dBridge.BaseCoef, true, 1);
                                                 tableGeometry.WingwallsR = false;
                                                 break;
                                             default:
@@ -388,32 +388,32 @@ namespace LANNOLOR.MHydro.Import.FromM11
 
                         case BridgeType.HydraulicArches:
                             surfaceFlow.Method = EnumSurfaceFlowMethod.USBPRArch;
-                            MakeBridgeTablePfs(surfaceFlow.TableHydraArch, tmpBridge.BaseCoef, true);
+                            MakeBridgeTablePfs(surfaceFlow.TableHydraArch, m1dBridge.BaseCoef, true);
                             break;
 
                         case BridgeType.NaglerWeir:
                             surfaceFlow.Method = EnumSurfaceFlowMethod.USBPRPressureWeir;
                             // Nagler needs three coefficient tables, which are merged into one
                             // table in this order: base coefficient, beta, theta.
-                            var tables = new List<double[][,]>() {tmpBridge.BaseCoef, tmpBridge.Beta, tmpBridge.Theta};
+                            var tables = new List<double[][,]>() {m1dBridge.BaseCoef, m1dBridge.Beta, m1dBridge.Theta};
                             MakeBridgeTablePfs(surfaceFlow.TableNagler, MultiTableToSingleTable(tables));
                             break;
 
                         case BridgeType.BriesArchBridge:
                             surfaceFlow.Method = EnumSurfaceFlowMethod.USBPRBriesMount;
-                            MakeBridgeTablePfs(surfaceFlow.TableBieryArch, tmpBridge.BaseCoef, true);
+                            MakeBridgeTablePfs(surfaceFlow.TableBieryArch, m1dBridge.BaseCoef, true);
                             break;
 
                         case BridgeType.Opening:
                             surfaceFlow.Method = EnumSurfaceFlowMethod.USBPR;
                             var usbprPfs = surfaceFlow.TableUSBPR;
-                            MakeBridgeTablePfsTranspose(usbprPfs.BaseCoefTable, tmpBridge.BaseCoef);
-                            MakeBridgeTablePfs(usbprPfs.VeloDistribTable, tmpBridge.Entrance, true);
+                            MakeBridgeTablePfsTranspose(usbprPfs.BaseCoefTable, m1dBridge.BaseCoef);
+                            MakeBridgeTablePfs(usbprPfs.VeloDistribTable, m1dBridge.Entrance, true);
                             break;
 
                         case BridgeType.Yarnell:
                             surfaceFlow.Method = EnumSurfaceFlowMethod.Yarnell;
-                            MakeBridgeTablePfs(surfaceFlow.TableYarnell, tmpBridge.Piers);
+                            MakeBridgeTablePfs(surfaceFlow.TableYarnell, m1dBridge.Piers);
                             break;
                     }
 
@@ -421,38 +421,38 @@ namespace LANNOLOR.MHydro.Import.FromM11
                     var submerged = newSubBridge.SubmergenceOverflow;
                     // When submergence is off, Overflow is chosen whatever UseOverflow says, so
                     // Overflow also covers the case where both flags are false.
-                    if (tmpBridge.UseSubmergence && tmpBridge.UseOverflow)
+                    if (m1dBridge.UseSubmergence && m1dBridge.UseOverflow)
                         submerged.Include = EnumSubmergenceOverflowInclude.Both;
-                    else if (tmpBridge.UseSubmergence && !tmpBridge.UseOverflow)
+                    else if (m1dBridge.UseSubmergence && !m1dBridge.UseOverflow)
                         submerged.Include = EnumSubmergenceOverflowInclude.Submergence;
                     else
                         submerged.Include = EnumSubmergenceOverflowInclude.Overflow;
 
-                    if (tmpBridge.BridgeSubmergence != null)
+                    if (m1dBridge.BridgeSubmergence != null)
                     {
                         // Submergence methods that are not listed here leave MethodSub at its
                         // default.
-                        switch (tmpBridge.BridgeSubmergence.Method) {
+                        switch (m1dBridge.BridgeSubmergence.Method) {
                             case SubmergenceType.CulvertFlow:
                                 submerged.MethodSub = EnumSubmergenceMethod.CulvertFlow;
-                                submerged.ContractionSub = tmpBridge.BridgeSubmergence.ContractionLoss;
-                                submerged.ExpansionSub = tmpBridge.BridgeSubmergence.ExpansionLoss;
+                                submerged.ContractionSub = m1dBridge.BridgeSubmergence.ContractionLoss;
+                                submerged.ExpansionSub = m1dBridge.BridgeSubmergence.ExpansionLoss;
                                 break;
                             case SubmergenceType.None:
                                 submerged.MethodSub = EnumSubmergenceMethod.None;
-                                submerged.DischargeCoefSub = tmpBridge.BridgeSubmergence.CoefficientDischarge;
-                                MakeBridgeTablePfs(submerged.SubmergenceTable, tmpBridge.Submerged);
+                                submerged.DischargeCoefSub = m1dBridge.BridgeSubmergence.CoefficientDischarge;
+                                MakeBridgeTablePfs(submerged.SubmergenceTable, m1dBridge.Submerged);
                                 break;
                             case SubmergenceType.UsbprCulvertInsertListed:
                                 submerged.MethodSub = EnumSubmergenceMethod.Culvert;
-                                if (!string.IsNullOrEmpty(tmpBridge.CulvertID))
+                                if (!string.IsNullOrEmpty(m1dBridge.CulvertID))
                                 {
                                     // The linked culvert is matched by name, ignoring case, and
                                     // only among culverts already present in the target model.
                                     // Culverts must therefore be imported before bridges for the
                                     // link to resolve. If no culvert matches, CulvertID stays
                                     // unset and no error is raised.
-                                    CulvertPfs culvert = _mhydroRootPfs.Structures.CulvertList.Find((cpfs) => StringComparer.OrdinalIgnoreCase.Equals(cpfs.Name, tmpBridge.CulvertID));
+                                    CulvertPfs culvert = _mhydroRootPfs.Structures.CulvertList.Find((cpfs) => StringComparer.OrdinalIgnoreCase.Equals(cpfs.Name, m1dBridge.CulvertID));
 
                                     if (culvert != null)
                                         submerged.CulvertID = culvert.ObjectID;
@@ -463,35 +463,35 @@ namespace LANNOLOR.MHydro.Import.FromM11
 
                     //bottom level
 
-                    submerged.SoffitLevel = tmpBridge.Bottomlevel;
+                    submerged.SoffitLevel = m1dBridge.Bottomlevel;
                     // The soffit and deck levels are always imported as constant levels.
                     submerged.SoffitType = EnumSoffitDeckType.Constant;
 
                     //overflow
-                    if (tmpBridge.BridgeOverflow != null)
+                    if (m1dBridge.BridgeOverflow != null)
                     {
                         // The overflow length is copied for every overflow method, even for
                         // methods that do not use it.
-                        submerged.LengthOver = tmpBridge.BridgeOverflow.Length;
+                        submerged.LengthOver = m1dBridge.BridgeOverflow.Length;
 
-                        switch (tmpBridge.BridgeOverflow.Method) {
+                        switch (m1dBridge.BridgeOverflow.Method) {
                             case OverflowType.Formula:
                                 submerged.MethodOver = EnumOverflowMethod.Formula;
                                 break;
                             case OverflowType.Tabulated:
                                 submerged.MethodOver = EnumOverflowMethod.Table;
-                                MakeBridgeTablePfs(submerged.CoefDischarge1Table, tmpBridge.Road1);
-                                MakeBridgeTablePfs(submerged.CoefDischarge2Table, tmpBridge.Road2);
-                                MakeBridgeTablePfs(submerged.SubFactorTable, tmpBridge.SubFac);
+                                MakeBridgeTablePfs(submerged.CoefDischarge1Table, m1dBridge.Road1);
+                                MakeBridgeTablePfs(submerged.CoefDischarge2Table, m1dBridge.Road2);
+                                MakeBridgeTablePfs(submerged.SubFactorTable, m1dBridge.SubFac);
                                 break;
                             case OverflowType.Weir:
                                 submerged.MethodOver = EnumOverflowMethod.Weir;
-                                if (!string.IsNullOrEmpty(tmpBridge.WeirID))
+                                if (!string.IsNullOrEmpty(m1dBridge.WeirID))
                                 {
                                     // As with culverts, the weir is resolved by a case-insensitive
                                     // name match against weirs already in the model. If no weir
                                     // matches, WeirID stays unset.
-                                    WeirPfs weir = _mhydroRootPfs.Structures.WeirList.Find((wpfs) => StringComparer.OrdinalIgnoreCase.Equals(wpfs.Name, tmpBridge.WeirID));
+                                    WeirPfs weir = _mhydroRootPfs.Structures.WeirList.Find((wpfs) => StringComparer.OrdinalIgnoreCase.Equals(wpfs.Name, m1dBridge.WeirID));
 
                                     if (weir != null)
                                         submerged.WeirID = weir.ObjectID;
@@ -500,18 +500,18 @@ namespace LANNOLOR.MHydro.Import.FromM11
                         }
                     }
 
-                    submerged.DeckLevel = tmpBridge.Toplevel;
+                    submerged.DeckLevel = m1dBridge.Toplevel;
                     submerged.DeckType = EnumSoffitDeckType.Constant;
 
                     //cross-sections
                     var crossSection = newSubBridge.CrossSection;
-                    if (tmpBridge.Method == BridgeType.CulvertOpening || tmpBridge.Method == BridgeType.FHWA ||
-                        tmpBridge.Method == BridgeType.Opening)
+                    if (m1dBridge.Method == BridgeType.CulvertOpening || m1dBridge.Method == BridgeType.FHWA ||
+                        m1dBridge.Method == BridgeType.Opening)
                     {
                         // The cross-sections are filled only for the opening-type methods, and the
                         // geometry must be CrossSectionBridgeGeometry. Other methods leave the
                         // default cross-sections in place.
-                        var geometry = tmpBridge.BridgeGeometry as CrossSectionBridgeGeometry;
+                        var geometry = m1dBridge.BridgeGeometry as CrossSectionBridgeGeometry;
                         crossSection.USDatum = geometry.Datum;
                         crossSection.DSDatum = geometry.DatumDownstream;
                         // One flag sets the default stagnation points for both the upstream and
