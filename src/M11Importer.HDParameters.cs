@@ -107,11 +107,11 @@ namespace LANNOLOR.MHydro.Import.FromM11
             }
 
             _mhydroRootPfs.HdInitialConditionList.GlobalDischargeType = EnumDischargeType.Discharge;
-            // Initial discharge is always imported as discharge type Discharge, both globally and per
-            // point.
+            // Initial discharge is always imported as discharge type Discharge, both globally and
+            // per point.
             _mhydroRootPfs.HdInitialConditionList.GlobalDischarge = hdParameterData.InitialConditions.Discharge.GlobalValue.Discharge;
-            // LevelBased picks level type Level; otherwise LevelDepth is stored as Depth while still
-            // going into GlobalWaterLevel.
+            // LevelBased picks level type Level; otherwise LevelDepth is stored as Depth while
+            // still going into GlobalWaterLevel.
             _mhydroRootPfs.HdInitialConditionList.GlobalLevelType = hdParameterData.InitialConditions.WaterLevelDepth.GlobalValue.LevelBased ? EnumLevelType.Level : EnumLevelType.Depth;
             _mhydroRootPfs.HdInitialConditionList.GlobalWaterLevel = hdParameterData.InitialConditions.WaterLevelDepth.GlobalValue.LevelDepth;
             foreach (NetworkReachDataSet<HDInitDischarge> discDataSet in hdParameterData.InitialConditions.Discharge.ReachData)

@@ -49,7 +49,7 @@ namespace LANNOLOR.MHydro.Import.FromM11
                 }
                 BranchPfs branch = new BranchPfs(ls, _mhydroRootPfs);
 
-                // vertexIndex is the index of the point's vertex in ls, so it must advance for every point,
+                // vertexIndex counts the vertices added to ls, so it must advance for every point,
                 // fixed or not, to stay aligned with the vertices added above.
                 int vertexIndex = 0;
                 foreach (var p in points)
